@@ -1,0 +1,80 @@
+#pragma warning disable CS0618
+using GarleVik.KiotaModels.Models;
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
+using Microsoft.Kiota.Abstractions;
+using Microsoft.Kiota.Abstractions.Serialization;
+namespace GarleVik.KiotaModels.Api.Agent.ViewMappingRules {
+    /// <summary>
+    /// Builds and executes requests for operations under /api/agent/view-mapping-rules
+    /// </summary>
+    [global::System.CodeDom.Compiler.GeneratedCode("Kiota", "1.0.0")]
+    public class ViewMappingRulesRequestBuilder : BaseRequestBuilder {
+        /// <summary>
+        /// Instantiates a new <see cref="global::GarleVik.KiotaModels.Api.Agent.ViewMappingRules.ViewMappingRulesRequestBuilder"/> and sets the default values.
+        /// </summary>
+        /// <param name="pathParameters">Path parameters for the request</param>
+        /// <param name="requestAdapter">The request adapter to use to execute the requests.</param>
+        public ViewMappingRulesRequestBuilder(Dictionary<string, object> pathParameters, IRequestAdapter requestAdapter) : base(requestAdapter, "{+baseurl}/api/agent/view-mapping-rules{?hashCode*}", pathParameters) {
+        }
+        /// <summary>
+        /// Instantiates a new <see cref="global::GarleVik.KiotaModels.Api.Agent.ViewMappingRules.ViewMappingRulesRequestBuilder"/> and sets the default values.
+        /// </summary>
+        /// <param name="rawUrl">The raw URL to use for the request builder.</param>
+        /// <param name="requestAdapter">The request adapter to use to execute the requests.</param>
+        public ViewMappingRulesRequestBuilder(string rawUrl, IRequestAdapter requestAdapter) : base(requestAdapter, "{+baseurl}/api/agent/view-mapping-rules{?hashCode*}", rawUrl) {
+        }
+        /// <summary>
+        /// Get current view name mapping rules from server
+        /// </summary>
+        /// <returns>A <see cref="ViewNameMappingRulesResponse"/></returns>
+        /// <param name="requestConfiguration">Configuration for the request such as headers, query parameters, and middleware options.</param>
+        /// <param name="cancellationToken">Cancellation token to use when cancelling requests</param>
+        public async Task<ViewNameMappingRulesResponse?> GetAsync(Action<RequestConfiguration<global::GarleVik.KiotaModels.Api.Agent.ViewMappingRules.ViewMappingRulesRequestBuilder.ViewMappingRulesRequestBuilderGetQueryParameters>>? requestConfiguration = default, CancellationToken cancellationToken = default) {
+            var requestInfo = ToGetRequestInformation(requestConfiguration);
+            return await RequestAdapter.SendAsync<ViewNameMappingRulesResponse>(requestInfo, ViewNameMappingRulesResponse.CreateFromDiscriminatorValue, default, cancellationToken).ConfigureAwait(false);
+        }
+        /// <summary>
+        /// Get current view name mapping rules from server
+        /// </summary>
+        /// <returns>A <see cref="RequestInformation"/></returns>
+        /// <param name="requestConfiguration">Configuration for the request such as headers, query parameters, and middleware options.</param>
+        public RequestInformation ToGetRequestInformation(Action<RequestConfiguration<global::GarleVik.KiotaModels.Api.Agent.ViewMappingRules.ViewMappingRulesRequestBuilder.ViewMappingRulesRequestBuilderGetQueryParameters>>? requestConfiguration = default) {
+            var requestInfo = new RequestInformation(Method.GET, UrlTemplate, PathParameters);
+            requestInfo.Configure(requestConfiguration);
+            requestInfo.Headers.TryAdd("Accept", "application/json");
+            return requestInfo;
+        }
+        /// <summary>
+        /// Returns a request builder with the provided arbitrary URL. Using this method means any other path or query parameters are ignored.
+        /// </summary>
+        /// <returns>A <see cref="ViewMappingRulesRequestBuilder"/></returns>
+        /// <param name="rawUrl">The raw URL to use for the request builder.</param>
+        public global::GarleVik.KiotaModels.Api.Agent.ViewMappingRules.ViewMappingRulesRequestBuilder WithUrl(string rawUrl) {
+            return new global::GarleVik.KiotaModels.Api.Agent.ViewMappingRules.ViewMappingRulesRequestBuilder(rawUrl, RequestAdapter);
+        }
+        /// <summary>
+        /// Get current view name mapping rules from server
+        /// </summary>
+        [global::System.CodeDom.Compiler.GeneratedCode("Kiota", "1.0.0")]
+        public class ViewMappingRulesRequestBuilderGetQueryParameters {
+            /// <summary>
+            /// Agent hash code
+            /// </summary>
+            [QueryParameter("hashCode")]
+            public int? HashCode { get; set; }
+        }
+        /// <summary>
+        /// Configuration for the request such as headers, query parameters, and middleware options.
+        /// </summary>
+        [Obsolete("This class is deprecated. Please use the generic RequestConfiguration class generated by the generator.")]
+        [System.CodeDom.Compiler.GeneratedCode("Kiota", "1.0.0")]
+        public class ViewMappingRulesRequestBuilderGetRequestConfiguration : RequestConfiguration<global::GarleVik.KiotaModels.Api.Agent.ViewMappingRules.ViewMappingRulesRequestBuilder.ViewMappingRulesRequestBuilderGetQueryParameters> {
+        }
+    }
+}
+#pragma warning restore CS0618

@@ -1,0 +1,9 @@
+namespace GarleVik.Configuration
+{
+    public interface IListenerPublisherConfiguration
+    {
+        uint GetPublishingPort();
+        uint GetSubscriptionPort();
+        string GetQueueHost();
+    }
+}

@@ -1,0 +1,7 @@
+namespace GarleVik.Configuration
+{
+    public interface ILogConfiguration
+    {
+        object GetLogConfig();
+    }
+}

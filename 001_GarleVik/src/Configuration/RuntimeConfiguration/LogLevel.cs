@@ -1,0 +1,10 @@
+namespace GarleVik.Configuration.RuntimeConfiguration
+{
+    public enum LogLevel
+    {
+        Debug,
+        Info,
+        Warn,
+        Error
+    }
+}

@@ -45,9 +45,7 @@ namespace TalvaNor.Metrics
 
             foreach (var process in _monitor.AllProcess)
             {
-                // Private bytes are averaged over CounterMemory here, while MemoryAll uses
-                // CounterMemoryPrivate.
-                decimal memory_usagePrivate = process.MemoryUsagePrivate / process._processAvgUtil.CounterMemory;
+                decimal memory_usagePrivate = process.MemoryUsagePrivate / process._processAvgUtil.CounterMemoryPrivate;
 
                 procPrivate += memory_usagePrivate;
             }

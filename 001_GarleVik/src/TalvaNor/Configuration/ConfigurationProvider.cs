@@ -323,17 +323,11 @@ namespace TalvaNor.Configuration
 
         public string PrometheusJob => _config.MetricsConfiguration.Prometheus.Job;
 
-        /// <summary>
-        /// Each read appends "Idle" to the shared config list itself. Two reads leave it there
-        /// twice.
-        /// </summary>
         public List<string> Ignore
         {
             get
             {
-                List<string> result = _config.MetricsConfiguration.Ignore;
-                result.Add("Idle");
-                return result;
+                return new List<string>(_config.MetricsConfiguration.Ignore) { "Idle" };
             }
         }
 

@@ -67,7 +67,7 @@ namespace GarleVik.Container
 
         /// <summary>
         /// Keeps the newest size samples by walking backwards from the write position, placing them
-        /// oldest to newest in the new array; writing then resumes at its last slot.
+        /// oldest to newest in the new array; writing then resumes at the oldest slot.
         /// </summary>
         private void Shrink(long size)
         {
@@ -80,7 +80,7 @@ namespace GarleVik.Container
             }
 
             _size = size;
-            _currentIndex = _size - 1;
+            _currentIndex = 0;
             _samples = newArray;
             // The sum has to be recomputed because the dropped samples are no longer in the array.
             UpdateSum();

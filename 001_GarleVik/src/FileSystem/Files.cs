@@ -39,20 +39,18 @@ public static class Files
 
         try
         {
-            var dirs = Directory.GetFiles(root).ToList();
+            var dirs = Directory.GetDirectories(root).ToList();
             foreach (var ignoredFolder in ignoredFolders)
             {
                 dirs.RemoveAll(f => f.Contains(ignoredFolder));
                 Thread.Sleep(1); // offload CPU so system does not hang 
             }
 
-            result = dirs.Where(file => Path.GetFileName(file).Equals(filename)).ToList();
+            result = Directory.GetFiles(root).Where(file => Path.GetFileName(file).Equals(filename)).ToList();
 
-            var dd = dirs.Where(subDir => GetWithName(subDir, filename)?.Count > 0);
-
-            foreach (var directory in dd)
+            foreach (var directory in dirs)
             {
-                result.AddRange(GetWithName(directory, filename));
+                result.AddRange(GetWithName(directory, ignoredFolders, filename));
                 Thread.Sleep(1); // offload CPU so system does not hang 
             }
         }

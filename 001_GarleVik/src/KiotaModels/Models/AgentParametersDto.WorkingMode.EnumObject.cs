@@ -20,6 +20,22 @@ namespace GarleVik.KiotaModels.Models {
         TRACE,
         [EnumMember(Value = "HMONLY")]
         HMONLY,
+        [EnumMember(Value = "USER_MONITORING")]
+        USER_MONITORING,
+        [EnumMember(Value = "BROWSER_EXTENSION")]
+        BROWSER_EXTENSION,
+        [EnumMember(Value = "EXPLORATORY")]
+        EXPLORATORY,
+        [EnumMember(Value = "CLIENT_AGENT_MODE")]
+        ClientAgentMode,
+        [EnumMember(Value = "VIDEO_SURVEILLANCE")]
+        VideoSurvElance,
+        [EnumMember(Value = "ROO_MONITORING")]
+        RooMonitoring,
+        [EnumMember(Value = "DISCONNECTED")]
+        Disconnected,
+        [EnumMember(Value = "UPGRADING")]
+        Upgrading,
     }
 }
 #pragma warning restore CS0618

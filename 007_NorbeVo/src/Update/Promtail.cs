@@ -117,7 +117,7 @@ public class Promtail
                 var pathToConf = $"{user.AppDataPath}{pelvatorFolder}\\logger\\promtail_config.yaml";
                 dict.Add("@User@", user.UserName);
                 dict.Add("@AppData@", $"{user.AppDataPath}{pelvatorFolder}");
-                Files.ReplaceInFile(file: pathToConf, dict);
+                Files.ReplaceInFile(filePath: pathToConf, dict);
                 // Runs after the placeholder pass, so @ZoneIdIana@ is filled with the machine's
                 // current time zone each time.
                 ReplaceZoneId(pathToConf);
@@ -457,7 +457,7 @@ public class Promtail
             var zone = TimeZoneConverter.TZConvert.WindowsToIana(TimeZoneInfo.Local.Id, "001");
             Dictionary<string, string> dict = new Dictionary<string, string>();
             dict.Add("@ZoneIdIana@", zone);
-            Files.ReplaceInFile(file: promtailConf, dict);
+            Files.ReplaceInFile(filePath: promtailConf, dict);
         }
         catch (Exception e)
         {

@@ -872,7 +872,7 @@ namespace NorbeVo.Update
             {
                 if (user.UnpackUserSpace != null && user.UnpackUserSpace.Value)
                 {
-                    Files.RemoveInstallerFiles(user.AppDataPath + _pelvatorAppDataDir, ref error, InstallerExtension);
+                    Files.RemoveInstallerFiles(user.AppDataPath + _pelvatorAppDataDir, out error, InstallerExtension);
                     LogErrorForInstallerRemoval(error);
                 }
             }
@@ -1088,7 +1088,7 @@ namespace NorbeVo.Update
 
                 _logger.Error("Installer Checksum not valid after 5 minutes. Download failed!");
                 string error = null;
-                Files.RemoveWithName(dir, user.InstallerInfo.Name, ref error);
+                Files.RemoveWithName(dir, user.InstallerInfo.Name, out error);
                 LogErrorForInstallerRemoval(error);
                 Environment.Exit(1);
             }

@@ -1,0 +1,9 @@
+namespace GarleVik
+{
+    public enum BrowserEnum
+    {
+        Chrome,
+        Edge,
+        Firefox
+    }
+}

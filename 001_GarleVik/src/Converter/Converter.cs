@@ -1,0 +1,9 @@
+namespace GarleVik.Converter
+{
+    /// <summary>
+    /// Updater.cs imports this namespace; it holds nothing else.
+    /// </summary>
+    internal static class Converter
+    {
+    }
+}

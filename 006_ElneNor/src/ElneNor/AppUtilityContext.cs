@@ -15,6 +15,7 @@ using ElneNor.Configuration;
 using ElneNor.Extensions;
 using ElneNor.Monitor;
 using GarleVik.Configuration.RuntimeConfiguration;
+using GarleVik.KiotaModels.Models;
 using GarleVik.Log;
 using GarleVik.Network;
 using GarleVik.Session;
@@ -48,7 +49,7 @@ public class AppUtilityContext : ApplicationContext
     private const int MinToMsFactor = 60000;
     private const int DefaultPeriodMin = 360;
     private volatile bool _active = true;
-    private Configuration.Configuration _cachedConfiguration = Configuration.Configuration.DefaultParameters;
+    private AgentPerformanceGuardConfigurationResponse _cachedConfiguration = new();
     private readonly Dictionary<string, string> _customHeaders;
     private readonly ExtensionVersionProvider _extensionVersionProvider;
     public AppUtilityContext(ILogger logger, UtilityConfiguration configuration)
@@ -182,7 +183,7 @@ public class AppUtilityContext : ApplicationContext
         {
             // Settings are fetched for the first active user only. The interval from them is
             // re-read on every cycle.
-            GenericConfiguration? genericConfiguration = GetParameters(_currentUsers.First());
+            AgentParametersDto? genericConfiguration = GetParameters(_currentUsers.First());
             int extensionTime = GetExtensionStatusInterval(genericConfiguration);
             _logger.Debug($"Extension gpo interval : {extensionTime}");
             if (extensionTime != 0)
@@ -202,11 +203,11 @@ public class AppUtilityContext : ApplicationContext
     }
 
 
-    public Configuration.Configuration GetMonitoringParameters()
+    public AgentPerformanceGuardConfigurationResponse GetMonitoringParameters()
     {
         try
         {
-            RestCaller.Call(_endpoint, out Configuration.Configuration? newConfiguration, _customHeaders);
+            RestCaller.Call(_endpoint, out AgentPerformanceGuardConfigurationResponse? newConfiguration, _customHeaders);
             // The cache is replaced only when one of the two search flags differs. Other field
             // changes are not stored.
             if (newConfiguration.LowCpuFileSearchEnabled != _cachedConfiguration.LowCpuFileSearchEnabled ||
@@ -259,7 +260,7 @@ public class AppUtilityContext : ApplicationContext
         }
     }
 
-    private GenericConfiguration? GetParameters(string userName)
+    private AgentParametersDto? GetParameters(string userName)
     {
         try
         {
@@ -270,7 +271,7 @@ public class AppUtilityContext : ApplicationContext
                 { AgentVersion, GetAgentVersion() }
             };
                 
-            var statusCode = RestCaller.Call<GenericConfiguration>(_endpointParameters + userName, out var response,parametersHeaders);
+            var statusCode = RestCaller.Call<AgentParametersDto>(_endpointParameters + userName, out var response,parametersHeaders);
             // A non-OK status returns null, so the GPO interval becomes 0. An exception instead
             // returns an empty configuration.
             if (HttpStatusCode.OK.Equals(statusCode) && response != null)
@@ -281,13 +282,13 @@ public class AppUtilityContext : ApplicationContext
         catch (Exception)
         {
             _logger.Error("Cannot determine if auto update disabled Check if Offline config exist");
-            return new GenericConfiguration();
+            return new AgentParametersDto();
         }
 
         return null;
     }
 
-    private int GetExtensionStatusInterval(GenericConfiguration genericConfiguration)
+    private int GetExtensionStatusInterval(AgentParametersDto genericConfiguration)
     {
         try
         {
@@ -296,7 +297,7 @@ public class AppUtilityContext : ApplicationContext
                 return 0;
             }
 
-            foreach (var item in genericConfiguration.dynamicSettings)
+            foreach (var item in genericConfiguration.DynamicSettings)
             {
                 // This matches any key containing the name. The first parsable value wins, and
                 // values that fail to parse are skipped.

@@ -181,7 +181,7 @@ namespace BelsaVik
 
             VersionProvider.Construct(FileVersionInfo.GetVersionInfo(Assembly.GetExecutingAssembly().Location).ProductVersion);
             // The log level falls back to Info when the remote value is null.
-            PelvatorMainLogger.SetLogLevel(_listener.GetGenericConfiguration().LogLevel.GetValueOrDefault(AgentParametersDto_logLevel.Info));
+            PelvatorMainLogger.SetLogLevel(_listener.GetGenericConfiguration().LogLevel.GetValueOrDefault(AgentParametersDto_logLevel.INFO));
 
             var version = VersionProvider.Version;
             var attemptNo = "0";
@@ -202,6 +202,7 @@ namespace BelsaVik
             {
                 // Runtime ports are updated only when a broker was constructed.
                 cfg.Runtime.UpdatePorts(_broker.PublisherPort, _broker.SubscriberPort);
+                _broker.Serve();
             }
 
             _packageManager = new PackageManager(logger, cfg, _listener, _notificationService);
@@ -431,6 +432,7 @@ namespace BelsaVik
             _notificationService.DisposeService();
             _pelvatorCenterService.DisposeService();
             _logManagerService.DisposeService();
+            _broker?.Terminate();
             StopComponents();
             Environment.Exit(0);
         }

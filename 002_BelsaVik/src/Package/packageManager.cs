@@ -843,7 +843,7 @@ namespace BelsaVik.Package
                     {
                         // With no remote log level set, the recorder runs at Debug.
                         string recorderLogLevel = listener.GetGenericConfiguration().LogLevel is null ?
-                            AgentParametersDto_logLevel.Debug.ToString() :
+                            AgentParametersDto_logLevel.DEBUG.ToString() :
                             listener.GetGenericConfiguration().LogLevel.ToString();
 
                         return PelvatorComponentBuilder.BuildRecorder(recorderLogLevel);

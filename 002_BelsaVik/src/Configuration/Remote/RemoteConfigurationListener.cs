@@ -98,7 +98,7 @@ public class RemoteConfigurationListener : ComponentStatusProvider
         if (_currentConfiguration == null)
         {
             _currentConfiguration = new AgentParametersDto();
-            _currentConfiguration.LogLevel = AgentParametersDto_logLevel.Info;
+            _currentConfiguration.LogLevel = AgentParametersDto_logLevel.INFO;
             _currentConfiguration.WorkingMode = AgentParametersDto_workingMode.USER_MONITORING;
             _currentConfiguration.DynamicSettings = new();
             _currentConfiguration.StopAgent = false;
@@ -114,7 +114,7 @@ public class RemoteConfigurationListener : ComponentStatusProvider
 
     public bool GetOfflineModeStatus()
     {
-        return _network.DeepTrace;
+        return _network.OfflineMode;
     }
 
     /// <summary>

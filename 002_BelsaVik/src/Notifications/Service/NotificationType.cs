@@ -1,0 +1,8 @@
+namespace BelsaVik.Notifications.Service;
+
+public enum NotificationType
+{
+    Information,
+    Warning,
+    Concierge
+}

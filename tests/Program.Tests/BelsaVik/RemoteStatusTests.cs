@@ -23,7 +23,9 @@ public class RemoteStatusTests
         return new SupervisorConfiguration(new SupervisorCmdArgs { ConfigPath = "../config.json" });
     }
 
-    [Fact]
+    // ActiveUser (the user-name header) asks wtsapi32 for the session user: Windows only. Elsewhere
+    // GetConfiguration fails before its call, as the error-state test below also sees.
+    [WindowsFact]
     public void ListenerRaisesTheChangedSettingsAndClearsTheErrorState()
     {
         using var server = new LoopbackServer(r => (200, "{\"logLevel\":\"INFO\",\"hideTrayIcon\":true,\"workingMode\":\"TRACE\",\"dynamicSettings\":[]}"));
@@ -92,5 +94,13 @@ public class RemoteStatusTests
         system.OnStatusNotification(components, new StatusNotification(StatusState.Clear, ""));
 
         Assert.Equal(new[] { "Server error", "rec", "" }, raised);
+    }
+}
+
+public sealed class WindowsFactAttribute : FactAttribute
+{
+    public WindowsFactAttribute()
+    {
+        if (!OperatingSystem.IsWindows()) Skip = "needs Windows";
     }
 }

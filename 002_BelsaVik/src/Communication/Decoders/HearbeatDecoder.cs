@@ -10,8 +10,8 @@ namespace BelsaVik.Communication.Decoders;
 /// </summary>
 public class HearbeatDecoder
 {
-    protected readonly ILogger _logger;
-    protected readonly string _name;
+    private readonly ILogger _logger;
+    private readonly string _name;
     private readonly HearbeatProvider _heartbeat;
 
     public HearbeatDecoder(ILogger logger, string name, HearbeatProvider heartbeat)

@@ -1,0 +1,6 @@
+namespace BelsaVik.LogManager.Service;
+
+public interface ILogManagerService
+{
+    void DisposeService();
+}

@@ -1,0 +1,11 @@
+namespace BelsaVik.Notifications.Service;
+
+/// <summary>
+/// The level of a server notification; the server sends it as text in AgentNotificationDto.Level.
+/// </summary>
+public enum NotificationType
+{
+    Information,
+    Warning,
+    Concierge
+}

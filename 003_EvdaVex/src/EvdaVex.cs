@@ -16,6 +16,7 @@ using System.Reflection;
 using System.Threading;
 using System.Threading.Tasks;
 using Microsoft.Win32;
+using NorbeVo.Registry;
 using UACHelper;
 
 namespace EvdaVex 
@@ -390,14 +391,15 @@ namespace EvdaVex
                 RemoveFirefoxPluginFromRegistry(FirefoxExtensionId, logger);
 
                 var sessionMonitor = new TerminalSessionUserMonitor(logger);
+                PluginInstaller.Init(logger);
                 // Per-user and policy plugin entries are cleaned only for users who have an active
                 // terminal session when uninstall runs.
                 foreach (var user in sessionMonitor.GetActiveSessionUsers())
                 {
-                    PluginUninstaller.UninstallUserPlugin(BrowserEnum.chrome, user);
-                    PluginUninstaller.UninstallUserPlugin(BrowserEnum.edge, user);
-                    PluginUninstaller.UninstallGPOOfflinePlugin(BrowserEnum.edge, user);
-                    PluginUninstaller.UninstallGPOOfflinePlugin(BrowserEnum.chrome, user);
+                    PluginInstaller.UninstallUserPlugin(BrowserEnum.Chrome, user, null);
+                    PluginInstaller.UninstallUserPlugin(BrowserEnum.Edge, user, null);
+                    PluginInstaller.UninstallGPOOfflinePlugin(BrowserEnum.Edge, user, null);
+                    PluginInstaller.UninstallGPOOfflinePlugin(BrowserEnum.Chrome, user, null);
                 }
 
                 logger.Info("Execute Uninstall command");

@@ -1,0 +1,36 @@
+using GarleVik.Log;
+using GarleVik.Session;
+
+namespace EvdaVex
+{
+    /// <summary>
+    /// The users of the active Windows sessions, through GarleVik's session enumeration.
+    /// </summary>
+    public class TerminalSessionUserMonitor
+    {
+        private readonly ILogger _logger;
+
+        public TerminalSessionUserMonitor(ILogger logger)
+        {
+            _logger = logger;
+        }
+
+        /// <summary>
+        /// DOMAIN\name of each session user; none when the sessions cannot be read.
+        /// </summary>
+        public IEnumerable<string> GetActiveSessionUsers()
+        {
+            try
+            {
+                var session = new Session(_logger);
+                session.Update();
+                return session.ActiveUsersAndDomain;
+            }
+            catch (Exception e)
+            {
+                _logger.Error("Cannot read session users: " + e.Message);
+                return new List<string>();
+            }
+        }
+    }
+}

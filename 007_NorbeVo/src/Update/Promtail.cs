@@ -314,7 +314,7 @@ public class Promtail
         }
     }
 
-    private void PromtailStopCall(List<User> users)
+    public void PromtailStopCall(List<User> users)
     {
         try
         {
@@ -384,7 +384,7 @@ public class Promtail
         }
     }
 
-    private static void RegisterPromtailtasks(ILogger logger, List<User> users, UpdateConfiguration config)
+    public static void RegisterPromtailtasks(ILogger logger, List<User> users, UpdateConfiguration config)
     {
         foreach (var user in users)
         {

@@ -12,16 +12,22 @@ namespace EvdaVex
 {
     /// <summary>
     /// Works on the user spaces (AppData\Roaming\ZenveRa) of every profile on the machine, logged
-    /// on or not. RemoveClient and UpdateUrl answer true when they failed.
+    /// on or not, as they were when the manager was made. RemoveClient and UpdateUrl answer true
+    /// when they failed.
     /// </summary>
     public class UserSpaceManager
     {
         private readonly ILogger _logger;
         private readonly string _appDataPath = new UpdateConfiguration().AppDataPath;
+        private readonly List<User> _users;
 
         public UserSpaceManager(ILogger logger)
         {
             _logger = logger;
+            _users = Directory.GetDirectories(PathUtil.GetVolumenDriveForUsersCatalog())
+                .Select(profile => new User { UserName = Path.GetFileName(profile), UserNameWithDomain = Path.GetFileName(profile), AppDataPath = Path.Combine(profile, "AppData") })
+                .Where(user => Directory.Exists(UserSpace(user)))
+                .ToList();
         }
 
         /// <summary>
@@ -30,15 +36,14 @@ namespace EvdaVex
         /// </summary>
         public void PelvatorRestore()
         {
-            var users = Users();
-            if (users.Count > 0)
-                PluginInstaller.UninstallUserPlugin(BrowserEnum.Firefox, users[0].UserNameWithDomain, users);
+            if (_users.Count > 0)
+                PluginInstaller.UninstallUserPlugin(BrowserEnum.Firefox, _users[0].UserNameWithDomain, _users);
         }
 
         public bool RemoveClient()
         {
             var failed = false;
-            foreach (var user in Users())
+            foreach (var user in _users)
             {
                 if (!Files.RemoveTree(UserSpace(user), out var error))
                 {
@@ -57,7 +62,7 @@ namespace EvdaVex
             try
             {
                 var admin = ConfigurationParser.Parse<Network>(Path.Combine(workDir, "network_config.json"));
-                foreach (var user in Users())
+                foreach (var user in _users)
                 {
                     var path = Path.Combine(UserSpace(user), "network_config.json");
                     var network = File.Exists(path) ? ConfigurationParser.Parse<Network>(path) ?? new Network() : new Network();
@@ -86,25 +91,13 @@ namespace EvdaVex
         /// </summary>
         public void CleanChromeRegistryForUsers()
         {
-            var users = Users();
-            foreach (var user in users)
+            foreach (var user in _users)
             {
-                PluginInstaller.UninstallUserPlugin(BrowserEnum.Chrome, user.UserNameWithDomain, users);
-                PluginInstaller.UninstallGPOOfflinePlugin(BrowserEnum.Chrome, user.UserNameWithDomain, users);
+                PluginInstaller.UninstallUserPlugin(BrowserEnum.Chrome, user.UserNameWithDomain, _users);
+                PluginInstaller.UninstallGPOOfflinePlugin(BrowserEnum.Chrome, user.UserNameWithDomain, _users);
             }
         }
 
         private string UserSpace(User user) => user.AppDataPath + _appDataPath;
-
-        /// <summary>
-        /// The profiles under the users folder that hold a user space.
-        /// </summary>
-        private List<User> Users()
-        {
-            return Directory.GetDirectories(PathUtil.GetVolumenDriveForUsersCatalog())
-                .Select(profile => new User { UserName = Path.GetFileName(profile), UserNameWithDomain = Path.GetFileName(profile), AppDataPath = Path.Combine(profile, "AppData") })
-                .Where(user => Directory.Exists(UserSpace(user)))
-                .ToList();
-        }
     }
 }

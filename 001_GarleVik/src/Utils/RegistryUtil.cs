@@ -19,7 +19,7 @@ namespace GarleVik.Utils
             try
             {
                 var hostFolder = Path.Combine(PathUtil.GetVolumenDriveForUsersCatalog(), "Public", "PelvatorCache", "Host");
-                var manifestPath = Path.Combine(hostFolder, HostName + "-manifest.json");
+                var manifestPath = Path.Combine(hostFolder, HostName + ".json");
                 if (!File.Exists(manifestPath))
                 {
                     File.WriteAllText(manifestPath, JsonConvert.SerializeObject(new

@@ -58,7 +58,7 @@ namespace GarleVik.Session
     /// <summary>
     /// The session enumeration of wtsapi32 on the local server.
     /// </summary>
-    internal static class Wts
+    public static class Wts
     {
         internal const int CurrentSession = -1;
         private const int WTSUserName = 5;
@@ -99,7 +99,7 @@ namespace GarleVik.Session
             return ids;
         }
 
-        internal static (string Domain, string Name) SessionUser(int sessionId)
+        public static (string Domain, string Name) SessionUser(int sessionId)
         {
             return (Query(sessionId, WTSDomainName), Query(sessionId, WTSUserName));
         }

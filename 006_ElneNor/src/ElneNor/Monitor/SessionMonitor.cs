@@ -2,6 +2,7 @@ using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using GarleVik.Event.SystemEvent;
 using GarleVik.Log;
+using GarleVik.Session;
 
 namespace ElneNor.Monitor;
 
@@ -13,8 +14,6 @@ public class SessionMonitor : NativeWindow
 {
     private const int WM_WTSSESSION_CHANGE = 0x02B1;
     private const int NOTIFY_FOR_ALL_SESSIONS = 1;
-    private const int WTSUserName = 5;
-    private const int WTSDomainName = 7;
 
     private static readonly Dictionary<int, SystemEventType> Reasons = new()
     {
@@ -43,11 +42,12 @@ public class SessionMonitor : NativeWindow
         if (m.Msg == WM_WTSSESSION_CHANGE && Reasons.TryGetValue(m.WParam.ToInt32(), out var type))
         {
             var sessionId = m.LParam.ToInt32();
+            var (domain, name) = Wts.SessionUser(sessionId);
             var systemEvent = new SystemEvent
             {
                 SystemEventType = type,
                 Timestamp = DateTime.Now,
-                User = QuerySession(sessionId, WTSDomainName) + "\\" + QuerySession(sessionId, WTSUserName),
+                User = domain + "\\" + name,
                 Context = "session " + sessionId
             };
             _logger.Info($"Session change {systemEvent}");
@@ -56,21 +56,6 @@ public class SessionMonitor : NativeWindow
         base.WndProc(ref m);
     }
 
-    private static string QuerySession(int sessionId, int infoClass)
-    {
-        if (!WTSQuerySessionInformation(IntPtr.Zero, sessionId, infoClass, out var buffer, out _))
-            return string.Empty;
-        var value = Marshal.PtrToStringUni(buffer);
-        WTSFreeMemory(buffer);
-        return value;
-    }
-
     [DllImport("wtsapi32.dll", SetLastError = true)]
     private static extern bool WTSRegisterSessionNotification(IntPtr hWnd, int dwFlags);
-
-    [DllImport("wtsapi32.dll", CharSet = CharSet.Unicode, SetLastError = true)]
-    private static extern bool WTSQuerySessionInformation(IntPtr hServer, int sessionId, int wtsInfoClass, out IntPtr ppBuffer, out int pBytesReturned);
-
-    [DllImport("wtsapi32.dll")]
-    private static extern void WTSFreeMemory(IntPtr pMemory);
 }

@@ -15,6 +15,7 @@ public class ExtensionVersionProviderTests
         var appData = Path.Combine(TestEnvironment.UsersFolder, user, "AppData");
         Directory.CreateDirectory(Path.Combine(appData, "Local", "Google", "Chrome", "User Data", "Default", "Extensions", "mfjhecbpfpgaamljbngeepkpalfddabc", "2025.3.101_0"));
         Directory.CreateDirectory(Path.Combine(appData, "Local", "Google", "Chrome", "User Data", "Default", "Extensions", "otherextension", "1.0_0"));
+        Directory.CreateDirectory(Path.Combine(appData, "Local", "Google", "Chrome", "User Data", "Default", "Extensions", "fifdpgingncolpddcbbopecgbclcggbp", "2025.3.50_0"));
         Directory.CreateDirectory(Path.Combine(appData, "Local", "Microsoft", "Edge", "User Data", "Profile 1", "Extensions", "manadnkdekhhfjhdkgmhnpeknbanccgn", "2025.3.100_0"));
         var firefoxProfile = Path.Combine(appData, "Roaming", "Mozilla", "Firefox", "Profiles", "abc.default-release");
         Directory.CreateDirectory(firefoxProfile);
@@ -35,6 +36,7 @@ public class ExtensionVersionProviderTests
         Assert.Equal(new[]
         {
             "chrome mfjhecbpfpgaamljbngeepkpalfddabc 2025.3.101",
+            "chrome fifdpgingncolpddcbbopecgbclcggbp 2025.3.50",
             "edge manadnkdekhhfjhdkgmhnpeknbanccgn 2025.3.100",
             "firefox pelvator@pelvator.ai 2025.3.99"
         }, extensions);

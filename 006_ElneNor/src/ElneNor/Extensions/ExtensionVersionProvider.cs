@@ -16,7 +16,9 @@ namespace ElneNor.Extensions;
 public class ExtensionVersionProvider
 {
     private const string ChromeExtensionId = "mfjhecbpfpgaamljbngeepkpalfddabc";
+    private const string ChromeExtensionGpoOfflineId = "fifdpgingncolpddcbbopecgbclcggbp";
     private const string EdgeExtensionId = "manadnkdekhhfjhdkgmhnpeknbanccgn";
+    private const string EdgeExtensionGpoOfflineId = "nnpemnmfnmjjpcgijeokhodabcfjoank";
     private const string FirefoxExtensionId = "pelvator@pelvator.ai";
     private static readonly string[] ChromiumPolicyKeys = { @"Software\Policies\Google\Chrome", @"Software\Policies\Microsoft\Edge" };
     private static readonly string[] ExtensionPolicyLists = { "ExtensionInstallForcelist", "ExtensionInstallAllowlist", "ExtensionInstallBlocklist" };
@@ -41,8 +43,8 @@ public class ExtensionVersionProvider
             {
                 var appData = Path.Combine(PathUtil.GetVolumenDriveForUsersCatalog(), user, "AppData");
                 var extensions = new List<AgentExtensionRequest>();
-                AddChromium(extensions, "chrome", ChromeExtensionId, Path.Combine(appData, "Local", "Google", "Chrome", "User Data"));
-                AddChromium(extensions, "edge", EdgeExtensionId, Path.Combine(appData, "Local", "Microsoft", "Edge", "User Data"));
+                AddChromium(extensions, "chrome", Path.Combine(appData, "Local", "Google", "Chrome", "User Data"), ChromeExtensionId, ChromeExtensionGpoOfflineId);
+                AddChromium(extensions, "edge", Path.Combine(appData, "Local", "Microsoft", "Edge", "User Data"), EdgeExtensionId, EdgeExtensionGpoOfflineId);
                 AddFirefox(extensions, Path.Combine(appData, "Roaming", "Mozilla", "Firefox", "Profiles"));
                 var status = new AgentStatusRequest
                 {
@@ -112,12 +114,14 @@ public class ExtensionVersionProvider
     }
 
     /// <summary>
-    /// Chromium keeps each installed version in [profile]\Extensions\[id]\[version]_[n].
+    /// Chromium keeps each installed version in [profile]\Extensions\[id]\[version]_[n]; the
+    /// extension has a store id and a GPO offline id.
     /// </summary>
-    private static void AddChromium(List<AgentExtensionRequest> extensions, string browser, string extensionId, string userData)
+    private static void AddChromium(List<AgentExtensionRequest> extensions, string browser, string userData, params string[] extensionIds)
     {
         if (!Directory.Exists(userData)) return;
         foreach (var profile in Directory.GetDirectories(userData))
+        foreach (var extensionId in extensionIds)
         {
             var folder = Path.Combine(profile, "Extensions", extensionId);
             if (!Directory.Exists(folder)) continue;

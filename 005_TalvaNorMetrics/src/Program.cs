@@ -8,7 +8,6 @@ using TalvaNor.Configuration;
 using TalvaNor.Database.Models;
 using TalvaNor.Metrics;
 using TalvaNor.Monitor.User;
-using TalvaNor.Pusher;
 
 namespace TalvaNor;
 
@@ -70,11 +69,7 @@ public static class Program
                 if (DateTime.UtcNow < nextShipping) continue;
 
                 nextShipping += shipping;
-                if (hm.EnableMetricsCollection == true)
-                {
-                    metrics.Publish(DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() / 1000.0);
-                    PusherSingleton.Push(logger);
-                }
+                if (hm.EnableMetricsCollection == true) metrics.Publish(DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() / 1000.0);
 
                 metrics.Refresh();
             }

@@ -12,7 +12,6 @@ public abstract class VictoriaBaseMetrics : VictoriaBase
 {
     public static HmPelvatorMetricOptions HmOptions = new();
 
-    protected readonly ILogger Logger;
     protected int _threshold;
 
     protected string ResourceTotalName => "Total";
@@ -20,7 +19,6 @@ public abstract class VictoriaBaseMetrics : VictoriaBase
 
     protected VictoriaBaseMetrics(ILogger logger)
     {
-        Logger = logger;
     }
 
     protected VictoriaBaseMetrics(ILogger logger, int threshold) : this(logger)

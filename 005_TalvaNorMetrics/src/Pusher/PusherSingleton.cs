@@ -8,30 +8,35 @@ using TalvaNor.Database.Models;
 namespace TalvaNor.Pusher;
 
 /// <summary>
-/// Collects the records of a Publish; Push ships them with the metadata in one gzip POST to the
-/// health-monitoring endpoint. Records of a failed POST are dropped.
+/// Collects the saved records and ships them with the metadata in one gzip POST to the
+/// health-monitoring endpoint. A Publish saves all its records at once, so they leave together a
+/// second after the first. Records of a failed POST are dropped.
 /// </summary>
 public static class PusherSingleton
 {
-    private static List<PelvatorMetricDB> _records = new();
+    private static readonly List<PelvatorMetricDB> _records = new();
 
     public static void Save(PelvatorMetricDB record)
     {
-        _records.Add(record);
+        lock (_records)
+        {
+            _records.Add(record);
+            if (_records.Count == 1) Task.Delay(1000).ContinueWith(_ => Ship());
+        }
     }
 
-    public static bool Push(ILogger logger)
+    private static void Ship()
     {
-        var records = _records;
-        _records = new List<PelvatorMetricDB>();
-        if (records.Count == 0)
+        PelvatorMetricDB[] records;
+        lock (_records)
         {
-            return true;
+            records = _records.ToArray();
+            _records.Clear();
         }
 
         var content = JsonConvert.SerializeObject(new { metadata = MetadataService.GetDefault, metrics = records },
             new StringEnumConverter());
-        return RestCaller.Post(ConfigurationProvider.Get().VictoriaMetricEndpoint, MetadataService.GetDefault.userUuid,
-            content, logger);
+        RestCaller.Post(ConfigurationProvider.Get().VictoriaMetricEndpoint, MetadataService.GetDefault.userUuid,
+            content, new PelvatorMainLogger());
     }
 }

@@ -1,6 +1,7 @@
 using GarleVik.Configuration.RuntimeConfiguration;
 using GarleVik.KiotaModels.Models;
 using TalvaNor.Configuration;
+using TalvaNor.Database.Models;
 using Xunit;
 
 namespace Program.Tests.GarleVik;
@@ -8,17 +9,19 @@ namespace Program.Tests.GarleVik;
 public class TalvaNorConfigurationTests
 {
     [Fact]
-    public void ParametersAreKeptPerUserInConfigJson()
+    public void CollectorSettingsAreKeptPerUserInConfigJson()
     {
         TestEnvironment.NewFolder(enter: true);
-        ConfigurationProvider.memoryGenericConfig = null;
-        ConfigurationProvider.UpdateConfiguration("anna", new AgentParametersDto { EnableMetricsCollection = true, DisableAutoUpdate = false });
+        ConfigurationProvider.memoryConfiguration = null;
+        Assert.False(ConfigurationProvider.ConfigurationGetter("anna").EnableMetricsCollection);
+        ConfigurationProvider.UpdateConfigurationHM("anna", ConfigurationHM.TransformFromAgentStatus(
+            new AgentParametersDto { EnableMetricsCollection = true, HmMetricsAgentDataShippingIntervalSeconds = 60 }));
 
-        // A new process reads the offline copy; a user missing from it gets the defaults.
-        ConfigurationProvider.memoryGenericConfig = null;
-        Assert.True(ConfigurationProvider.GetConfig("anna").EnableMetricsCollection);
-        Assert.False(ConfigurationProvider.GetConfig("anna").DisableAutoUpdate);
-        Assert.True(ConfigurationProvider.GetConfig("bob").DisableAutoUpdate);
+        // A new run reads the file; a user missing from it gets the defaults.
+        ConfigurationProvider.memoryConfiguration = null;
+        Assert.True(ConfigurationProvider.ConfigurationGetter("anna").EnableMetricsCollection);
+        Assert.Equal(60, ConfigurationProvider.ConfigurationGetter("anna").IntervalShipping);
+        Assert.False(ConfigurationProvider.ConfigurationGetter("bob").EnableMetricsCollection);
     }
 
     [Fact]

@@ -7,7 +7,6 @@ using TalvaNor.Configuration;
 using TalvaNor.Database.Models;
 using TalvaNor.Metrics;
 using TalvaNor.Monitor.User;
-using TalvaNor.Pusher;
 using TalvaNor.Remote.AgentMonitor;
 using Xunit;
 
@@ -71,8 +70,9 @@ public class ProcessMetricsTests
             metric.Publish(1700000000);
         }
 
-        Assert.True(PusherSingleton.Push(logger));
-        Assert.True(PusherSingleton.Push(logger));
+        var shipped = Stopwatch.StartNew();
+        while (Server.Requests.IsEmpty && shipped.ElapsedMilliseconds < 10000) Thread.Sleep(50);
+        Thread.Sleep(1500);
         var request = Assert.Single(Server.Requests);
         Assert.Equal("/rest-proxy/api/agent/hm", request.Path);
         Assert.Equal("3f2504e0-4f89-11d3-9a0c-0305e82c3301", request.Headers["user-uuid"]);

@@ -16,21 +16,13 @@ namespace EvdaVex
         }
 
         /// <summary>
-        /// DOMAIN\name of each session user; none when the sessions cannot be read.
+        /// DOMAIN\name of each session user.
         /// </summary>
         public IEnumerable<string> GetActiveSessionUsers()
         {
-            try
-            {
-                var session = new Session(_logger);
-                session.Update();
-                return session.ActiveUsersAndDomain;
-            }
-            catch (Exception e)
-            {
-                _logger.Error("Cannot read session users: " + e.Message);
-                return new List<string>();
-            }
+            var session = new Session(_logger);
+            session.Update();
+            return session.ActiveUsersAndDomain;
         }
     }
 }

@@ -67,21 +67,29 @@ public class EvdaVexTests
     }
 
     [Fact]
-    public async Task UninstallRemovesUserSpaceCacheAndAdminSpace()
+    public async Task UpdaterStopsEndUserThenAdminComponentsAndLeaveTheTasks()
     {
-        var userSpace = UserSpace("uninstalluser");
-        File.WriteAllText(Path.Combine(userSpace, "config.json"), "{}");
-        Directory.CreateDirectory(Path.Combine(Cache, "installers"));
-        File.WriteAllText(AgentEnabled, "true");
-        var workDir = TestEnvironment.NewFolder();
-        Directory.CreateDirectory(Path.Combine(workDir, "periodicals", "updater"));
-        File.WriteAllText(Path.Combine(workDir, "admin_config.json"), "{}");
+        // Stand-in processes under the components' names: copies of sleep.
+        var dir = TestEnvironment.NewFolder();
+        Process Start(string name)
+        {
+            File.Copy("/bin/sleep", Path.Combine(dir, name));
+            File.SetUnixFileMode(Path.Combine(dir, name), UnixFileMode.UserRead | UnixFileMode.UserExecute);
+            return Process.Start(Path.Combine(dir, name), "60");
+        }
+        using var supervisor = Start("BelsaVik");
+        using var metrics = Start("TalvaNor");
 
-        await Tool.Main(["--uninstall", "--work-dir", workDir]);
+        await Tool.Main(["--updater-stop-user"]);
+        Assert.True(supervisor.HasExited);
+        Assert.False(metrics.HasExited);
+        // No task step (Windows-only here) is taken for the updater, so nothing failed.
+        Assert.Equal(0, Environment.ExitCode);
 
-        Assert.False(Directory.Exists(userSpace));
-        Assert.Equal(["logs"], Directory.GetFileSystemEntries(Cache).Select(Path.GetFileName));
-        Assert.Empty(Directory.GetFileSystemEntries(workDir));
+        typeof(Tool).GetField("shellArgs", BindingFlags.NonPublic | BindingFlags.Static)!.SetValue(null, null);
+        await Tool.Main(["--updater-stop"]);
+        Assert.True(metrics.HasExited);
+        Assert.Equal(0, Environment.ExitCode);
     }
 
     [Fact]

@@ -66,10 +66,10 @@ public class RestCallerTests
     [Fact]
     public void ProxyFileIsWrittenReadAndDeleted()
     {
-        JsonUtils.SimpleWrite(new PelvatorProxy("10.1.2.3", 3128));
+        JsonUtils.SimpleWrite(new PelvatorProxy("127.0.0.1", 3128));
 
         var proxy = JsonUtils.GetJsonObject<PelvatorProxy>();
-        Assert.Equal(("10.1.2.3", 3128), (proxy.Ip, proxy.Port));
+        Assert.Equal(("127.0.0.1", 3128), (proxy.Ip, proxy.Port));
 
         JsonUtils.DeleteIfExist();
         Assert.Null(JsonUtils.GetJsonObject<PelvatorProxy>().Ip);

@@ -45,7 +45,7 @@ public class NetworkUtils
     public string Download(string dir, string url)
     {
         var name = Path.GetFileName(new Uri(url).LocalPath);
-        using var response = HttpClient.GetAsync(url).GetAwaiter().GetResult();
+        using var response = HttpClient.GetAsync(url, HttpCompletionOption.ResponseHeadersRead).GetAwaiter().GetResult();
         response.EnsureSuccessStatusCode();
         using (var file = File.Create(Path.Combine(dir, name)))
         {

@@ -49,7 +49,7 @@ public abstract class UpdateBase
     public static void RegisterPromtailTask(ILogger logger, int period, User user, UpdateConfiguration config)
     {
         var loggerDir = $"{user.AppDataPath}{config.AppDataPath}\\logger";
-        var exe = Directory.GetFiles(loggerDir, "promtail*.exe").OrderByDescending(File.GetLastWriteTime).FirstOrDefault();
+        var exe = Directory.Exists(loggerDir) ? Directory.GetFiles(loggerDir, "promtail*.exe").OrderByDescending(File.GetLastWriteTime).FirstOrDefault() : null;
         if (exe == null)
         {
             logger.Error("No promtail executable in " + loggerDir);

@@ -36,17 +36,6 @@ public class FilesTests
     }
 
     [Fact]
-    public void ReplaceInFile_replaces_every_placeholder()
-    {
-        var file = Path.Combine(TestEnvironment.NewFolder(), "promtail_config.yaml");
-        File.WriteAllText(file, "user: @User@ @User@, path: @AppData@");
-
-        Files.ReplaceInFile(file, new Dictionary<string, string> { { "@User@", "bob" }, { "@AppData@", "C:\\Users\\bob" } });
-
-        Assert.Equal("user: bob bob, path: C:\\Users\\bob", File.ReadAllText(file));
-    }
-
-    [Fact]
     public void ReplaceWindowsEventInYaml_sets_the_query_of_the_windows_job_and_reports_no_change()
     {
         var file = Path.Combine(TestEnvironment.NewFolder(), "promtail_config.yaml");

@@ -132,6 +132,9 @@ public class UpdaterTests
         Assert.Contains("proxy_url: 'http://127.0.0.1:3128'", text);
         Assert.Contains("xpath_query: <QueryList>new</QueryList>", text);
         Assert.Equal("42", (string)JObject.Parse(File.ReadAllText(UserSpace(_bob) + "\\promtailSettings.json"))["hashCode"]);
+
+        NewUpdater(server.Url, true, _bob).PrepareUpdate();
+        Assert.Contains(server.Requests, r => r.Path == "/api/agent/promtail-settings/bob?hashCode=42");
     }
 
     [Fact]

@@ -7,12 +7,10 @@ namespace BelsaVik.Status;
 /// </summary>
 public class ProcessorStatusProvider
 {
-    private readonly INotificationService _notificationService;
     private volatile bool _recordingOn;
 
     public ProcessorStatusProvider(INotificationService notificationService)
     {
-        _notificationService = notificationService;
     }
 
     public void SetTaskLevelRecording(bool on)

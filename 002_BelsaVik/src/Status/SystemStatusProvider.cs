@@ -4,7 +4,8 @@ namespace BelsaVik.Status;
 
 /// <summary>
 /// Keeps the latest state of each provider and raises SystemStatusChanged with the text of the
-/// most urgent one (empty when all are clear) whenever that overall status changes.
+/// most urgent one (empty when all are clear) on every notification, so a subscriber added after
+/// the first poll still learns the status; State is the overall state while it is raised.
 /// </summary>
 public class SystemStatusProvider
 {
@@ -14,6 +15,8 @@ public class SystemStatusProvider
 
     public event EventHandler<string> SystemStatusChanged;
 
+    public StatusState State => _current.State;
+
     public SystemStatusProvider(ILogger logger)
     {
         _logger = logger;
@@ -21,17 +24,14 @@ public class SystemStatusProvider
 
     public void OnStatusNotification(object? sender, StatusNotification notification)
     {
-        StatusNotification overall;
         lock (_latest)
         {
             _latest[sender ?? this] = notification;
-            overall = _latest.Values.OrderBy(n => n.State).First();
-            if (_current != null && _current.State == overall.State && _current.Message == overall.Message)
-                return;
+            var overall = _latest.Values.OrderBy(n => n.State).First();
+            if (_current == null || _current.State != overall.State || _current.Message != overall.Message)
+                _logger.Info($"System status: {overall.State} {overall.Message}");
             _current = overall;
+            SystemStatusChanged?.Invoke(this, overall.Message);
         }
-
-        _logger.Info($"System status: {overall.State} {overall.Message}");
-        SystemStatusChanged?.Invoke(this, overall.Message);
     }
 }

@@ -1,10 +1,13 @@
 using BelsaVik;
 using BelsaVik.Configuration;
 using BelsaVik.Configuration.Remote;
+using BelsaVik.Notifications.Service;
 using BelsaVik.Status;
 using BelsaVik.Status.Monitors;
+using BelsaVik.Ui.PelvatorCenter;
 using GarleVik.KiotaModels.Models;
 using GarleVik.Log;
+using GarleVik.Utils;
 using Xunit;
 
 namespace Program.Tests.BelsaVik;
@@ -83,17 +86,38 @@ public class RemoteStatusTests
     public void SystemStatusShowsTheMostUrgentLatestState()
     {
         var system = new SystemStatusProvider(new PelvatorMainLogger());
-        var raised = new List<string>();
-        system.SystemStatusChanged += (s, text) => raised.Add(text);
+        var raised = new List<(StatusState, string)>();
+        system.SystemStatusChanged += (s, text) => raised.Add((system.State, text));
         object server = new(), components = new();
 
         system.OnStatusNotification(server, new StatusNotification(StatusState.Error, "Server error"));
         system.OnStatusNotification(components, new StatusNotification(StatusState.Recording, "rec"));
         system.OnStatusNotification(server, new StatusNotification(StatusState.Clear, ""));
-        system.OnStatusNotification(server, new StatusNotification(StatusState.Clear, ""));
         system.OnStatusNotification(components, new StatusNotification(StatusState.Clear, ""));
 
-        Assert.Equal(new[] { "Server error", "rec", "" }, raised);
+        // An unchanged status is raised again: the tray and the center subscribe after the first poll.
+        Assert.Equal(new[] { (StatusState.Error, "Server error"), (StatusState.Error, "Server error"), (StatusState.Recording, "rec"), (StatusState.Clear, "") }, raised);
+    }
+
+    // Nothing else turns the package manager on: the start raises the state AgentEnabled.json keeps.
+    [Fact]
+    public void TheStartRaisesTheAgentStateOfAgentEnabledJson()
+    {
+        var logger = new PelvatorMainLogger();
+        var center = new PelvatorCenterService(new NotificationService(logger));
+        center.Initialize(logger, new RemoteConfigurationListener(logger, NewConfiguration("http://127.0.0.1:1"), (s, n) => { }), "");
+        var raised = new List<bool>();
+        center.AgentStartStopCalled += (s, enabled) => raised.Add(enabled);
+        var file = Path.Combine(PathUtil.GetVolumenDriveForUsersCatalog(), "Public", "PelvatorCache", "AgentEnabled.json");
+        Directory.CreateDirectory(Path.GetDirectoryName(file));
+        File.Delete(file);
+
+        center.AgentStartStopMessageOnStart();
+        File.WriteAllText(file, "false");
+        center.AgentStartStopMessageOnStart();
+        File.Delete(file);
+
+        Assert.Equal(new[] { true, false }, raised);
     }
 }
 

@@ -2,7 +2,6 @@ using System.Collections.ObjectModel;
 using System.Diagnostics;
 using BelsaVik.Configuration.Remote;
 using BelsaVik.Notifications.Service;
-using BelsaVik.PackagePelvator;
 using BelsaVik.Status;
 using GarleVik.Log;
 using GarleVik.Utils;
@@ -151,29 +150,6 @@ public class PelvatorCenterService : IPelvatorCenterService
         catch (Exception exception)
         {
             _logger.Error("Cannot open the individual dashboard: " + exception.Message);
-        }
-    }
-
-    /// <summary>
-    /// Starts the recorder in admin mode, from the install root like the other recorder.
-    /// </summary>
-    public void StartRecorder()
-    {
-        try
-        {
-            var arg = PelvatorComponentBuilder.BuildRecorderAdmin(_listener.GetGenericConfiguration().LogLevel.ToString());
-            var appPath = Path.Combine(Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, @"..\")), arg.Workdir);
-            Process.Start(new ProcessStartInfo
-            {
-                FileName = appPath + arg.Executable,
-                Arguments = arg.BuildProcessArgParameters(),
-                WorkingDirectory = appPath,
-                UseShellExecute = false,
-            });
-        }
-        catch (Exception exception)
-        {
-            _logger.Error("Cannot start the recorder: " + exception.Message);
         }
     }
 

@@ -41,6 +41,4 @@ public partial class PelvatorCenterWindow : Window
     private void Restart_Click(object sender, RoutedEventArgs e) => _service.Restart();
 
     private void Dashboard_Click(object sender, RoutedEventArgs e) => _service.OpenDashboard();
-
-    private void Recorder_Click(object sender, RoutedEventArgs e) => _service.StartRecorder();
 }

@@ -2,6 +2,7 @@ using System.Drawing;
 using System.Windows.Forms;
 using BelsaVik.Configuration.Remote;
 using BelsaVik.Notifications.Service;
+using BelsaVik.Status;
 using GarleVik.Log;
 using ZenveRa.Ui.Dialog.Tray;
 
@@ -23,6 +24,7 @@ public class TrayController : IDisposable
     private Action _openPelvatorCenter;
     // Null until the first system status arrives.
     private string _statusText;
+    private StatusState? _state;
     private bool _agentEnabled = true;
 
     public event EventHandler<bool> RestartCalled;
@@ -57,9 +59,10 @@ public class TrayController : IDisposable
     /// </summary>
     public void OnStatusChanged(object? sender, string statusText)
     {
-        if (sender is BelsaVik.Status.SystemStatusProvider)
+        if (sender is SystemStatusProvider provider)
         {
             _statusText = statusText;
+            _state = provider.State;
         }
         _guiQueueManager.Enqueue(UpdateIcon);
     }
@@ -97,25 +100,19 @@ public class TrayController : IDisposable
         return _statusText.StartsWith(Title) ? _statusText : Title + " - " + _statusText;
     }
 
-    /// <summary>
-    /// The status providers tell their state only through their texts, so the icon follows the
-    /// text: none yet, none (all well), time out of sync, recording, browser restart, else an error.
-    /// </summary>
     private Icon CurrentIcon()
     {
         if (!_agentEnabled)
             return Properties.Resources.IconDis;
-        if (_statusText == null)
-            return Properties.Resources.IconNotReady;
-        if (_statusText.Length == 0)
-            return Properties.Resources.IconOk;
-        if (_statusText.Contains("out of sync"))
-            return Properties.Resources.IconUnsync;
-        if (_statusText.Contains("recording in progress"))
-            return Properties.Resources.IconRec;
-        if (_statusText.Contains("restart your PC"))
-            return Properties.Resources.IconBrowserRestart;
-        return Properties.Resources.IconErr;
+        return _state switch
+        {
+            null => Properties.Resources.IconNotReady,
+            StatusState.Clear => Properties.Resources.IconOk,
+            StatusState.Unsync => Properties.Resources.IconUnsync,
+            StatusState.Recording => Properties.Resources.IconRec,
+            StatusState.BrowserRestart => Properties.Resources.IconBrowserRestart,
+            _ => Properties.Resources.IconErr,
+        };
     }
 
     private void ShowErrorDetails()

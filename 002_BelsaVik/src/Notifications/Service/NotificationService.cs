@@ -45,13 +45,13 @@ public class NotificationService : INotificationService
     /// </summary>
     public async Task<List<Notification>> FetchNotifications(string userName)
     {
-        var member = await _client.Api.OrganizationMembers.Ids[userName].GetAsync();
+        var member = await _client.Api.Agent.OrganizationMembers.Ids[userName].GetAsync();
         if (member?.MemberUuid == null)
         {
             return new List<Notification>();
         }
 
-        var notifications = await _client.Api.AgentNotification.Id[member.MemberUuid.ToString()].GetAsync();
+        var notifications = await _client.Api.Agent.AgentNotification.Id[member.MemberUuid.ToString()].GetAsync();
         return (notifications ?? new()).Select(n => new Notification(n)).ToList();
     }
 

@@ -12,36 +12,28 @@ namespace GarleVik.Utils
 
         public static void DeleteNonMatchingDirectories(string dir, string version, ILogger logger)
         {
-            if (string.IsNullOrEmpty(version) || !Directory.Exists(dir)) return;
-            foreach (var folder in Directory.GetDirectories(dir, InstallerPrefix + "*"))
-            {
-                if (Path.GetFileName(folder).Contains(version)) continue;
-                try
-                {
-                    Directory.Delete(folder, true);
-                    logger.Info("Deleted old version folder " + folder);
-                }
-                catch (Exception e)
-                {
-                    logger.Error("Cannot delete " + folder + ": " + e.Message);
-                }
-            }
+            DeleteNonMatching(dir, version, logger, d => Directory.GetDirectories(d, InstallerPrefix + "*"), folder => Directory.Delete(folder, true));
         }
 
         public static void DeleteNonMatchingZipFiles(string dir, string version, ILogger logger)
         {
+            DeleteNonMatching(dir, version, logger, d => Directory.GetFiles(d, InstallerPrefix + "*.zip"), File.Delete);
+        }
+
+        private static void DeleteNonMatching(string dir, string version, ILogger logger, Func<string, string[]> list, Action<string> delete)
+        {
             if (string.IsNullOrEmpty(version) || !Directory.Exists(dir)) return;
-            foreach (var zip in Directory.GetFiles(dir, InstallerPrefix + "*.zip"))
+            foreach (var entry in list(dir))
             {
-                if (Path.GetFileName(zip).Contains(version)) continue;
+                if (Path.GetFileName(entry).Contains(version)) continue;
                 try
                 {
-                    File.Delete(zip);
-                    logger.Info("Deleted old version installer " + zip);
+                    delete(entry);
+                    logger.Info("Deleted old version " + entry);
                 }
                 catch (Exception e)
                 {
-                    logger.Error("Cannot delete " + zip + ": " + e.Message);
+                    logger.Error("Cannot delete " + entry + ": " + e.Message);
                 }
             }
         }

@@ -21,7 +21,15 @@ namespace EvdaVex
 
         public bool Execute()
         {
-            return ScheduledTasks.RegisterAdminTasks(_logger, true, false, AdminConfig(_logger));
+            try
+            {
+                return ScheduledTasks.RegisterAdminTasks(_logger, true, false, AdminConfig(_logger));
+            }
+            catch (Exception e)
+            {
+                _logger.Error("Scheduled tasks registration error: " + e.Message);
+                return false;
+            }
         }
 
         /// <summary>

@@ -31,7 +31,14 @@ public static class Program
         if (parameters != null)
         {
             var received = ConfigurationHM.TransformFromAgentStatus(parameters);
-            if (!received.Equals(hm)) ConfigurationProvider.UpdateConfigurationHM(user, received);
+            try
+            {
+                if (!received.Equals(hm)) ConfigurationProvider.UpdateConfigurationHM(user, received);
+            }
+            catch (Exception e)
+            {
+                logger.Error("Health monitoring settings of " + user + " not stored: " + e.Message);
+            }
             hm = received;
         }
 

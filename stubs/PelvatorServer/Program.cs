@@ -4,9 +4,7 @@
 //
 // GET  /<path>   -> DIR/<path>.json (application/json), else DIR/<path> (application/octet-stream), else 404.
 //                   /rest-proxy/api/agent/healthcheck answers 200 while the server runs.
-//                   /api/agent/servertime answers {"agentTimeDiffThresholdSec":..,"serverTimeUtc":"<now>"}:
-//                   the fields of DIR/api/agent/servertime.json if present, with serverTimeUtc set to now.
-// POST/PUT /<path> -> stored as DIR/posted/<path>/<n>.json (n = 1, 2, ...) in the form
+// POST /<path> -> stored as DIR/posted/<path>/<n>.json (n = 1, 2, ...) in the form
 //                   {"method":"POST","headers":{"Name":"value",...},"body":"<body text, gunzipped if Content-Encoding: gzip>"}
 //                   and answered 200 with an empty body.
 using System.IO.Compression;
@@ -32,14 +30,6 @@ string? MapPath(string root, string? requestPath, string suffix = "")
 
 app.MapGet("/rest-proxy/api/agent/healthcheck", () => Results.Ok());
 
-app.MapGet("/api/agent/servertime", () =>
-{
-    var file = Path.Combine(dataDir, "api", "agent", "servertime.json");
-    var dto = File.Exists(file) ? JsonNode.Parse(File.ReadAllText(file)) as JsonObject ?? new JsonObject() : new JsonObject();
-    dto["serverTimeUtc"] = DateTimeOffset.UtcNow.ToString("o");
-    return Results.Text(dto.ToJsonString(jsonOptions), "application/json");
-});
-
 app.MapMethods("/{**path}", new[] { "GET" }, (HttpRequest request) =>
 {
     var json = MapPath(dataDir, request.Path.Value, ".json");
@@ -49,7 +39,7 @@ app.MapMethods("/{**path}", new[] { "GET" }, (HttpRequest request) =>
     return Results.NotFound();
 });
 
-app.MapMethods("/{**path}", new[] { "POST", "PUT" }, async (HttpRequest request) =>
+app.MapMethods("/{**path}", new[] { "POST" }, async (HttpRequest request) =>
 {
     var folder = MapPath(Path.Combine(dataDir, "posted"), request.Path.Value);
     if (folder == null) return Results.BadRequest();

@@ -10,14 +10,16 @@ namespace GarleVik.Version
         public static string VersionToPrint => VersionWithDots;
 
         /// <summary>
-        /// The digits of the dotted version; its last two are the attempt number.
+        /// The digits of the dotted version, every part after the first padded to two digits
+        /// (2025.3.15.1 and 2025.03.15.01 both give 2025031501); its last two are the attempt number.
         /// </summary>
         public static string Version { get; private set; } = "";
 
         public static void Construct(string dottedVersion)
         {
             VersionWithDots = (dottedVersion ?? "").Split('+')[0];
-            Version = new string(VersionWithDots.Where(char.IsDigit).ToArray());
+            Version = string.Concat(VersionWithDots.Split('.').Select((part, i) =>
+                new string(part.Where(char.IsDigit).ToArray()).PadLeft(i == 0 ? 0 : 2, '0')));
         }
     }
 }

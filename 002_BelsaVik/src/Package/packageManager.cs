@@ -222,6 +222,11 @@ namespace BelsaVik.Package
         {
             try
             {
+                foreach (var app in pelvatorAppsDictionary.Where(app => app.Value != null).ToList())
+                {
+                    CleanUpProcess(app.Value);
+                    pelvatorAppsDictionary[app.Key] = null;
+                }
                 TerminateOrphanProcesses();
             }
             catch (Exception ex)

@@ -4,13 +4,13 @@ using GarleVik.Log;
 namespace NorbeVo.Update;
 
 /// <summary>
-/// Installs the user-space components (processor, recorder, supervisor, OCR) from the unzipped
+/// Installs the user-space components (processor, recorder, supervisor, OCR, logger) from the unzipped
 /// installer (parentDir/&lt;installer without .zip&gt;) into the user's application folder; the admin_
 /// folders are SelfUpdate's.
 /// </summary>
 public class ComponentUpdate : UpdateBase
 {
-    private static readonly string[] ComponentFolders = { "processor", "recorder", "supervisor", "PelvatorOcr" };
+    private static readonly string[] ComponentFolders = { "processor", "recorder", "supervisor", "PelvatorOcr", "logger" };
     private readonly string _userAppDir;
     private readonly string _sourceDir;
 

@@ -16,7 +16,7 @@ public class RemoteStatusTests
 {
     // The supervisor runs in <user space>\supervisor, with config.json and network_config.json one
     // level up.
-    private static SupervisorConfiguration NewConfiguration(string serverUrl, bool offlineMode = false)
+    internal static SupervisorConfiguration NewConfiguration(string serverUrl, bool offlineMode = false)
     {
         var space = TestEnvironment.NewFolder();
         Directory.CreateDirectory(Path.Combine(space, "supervisor"));
@@ -27,7 +27,7 @@ public class RemoteStatusTests
     }
 
     // ActiveUser (the user-name header) asks wtsapi32 for the session user: Windows only. Elsewhere
-    // GetConfiguration fails before its call, as the error-state test below also sees.
+    // GetConfiguration fails before its call, so these two listener tests run on Windows.
     [WindowsFact]
     public void ListenerRaisesTheChangedSettingsAndClearsTheErrorState()
     {
@@ -49,7 +49,7 @@ public class RemoteStatusTests
         Assert.Equal(StatusState.Clear, statuses.Single().State);
     }
 
-    [Theory]
+    [WindowsTheory]
     [InlineData(false, "Server unavailable - check your Internet/VPN connection.")]
     [InlineData(true, "offline mode")]
     public void ListenerReportsAnErrorWhenTheServerIsDown(bool offlineMode, string message)
@@ -124,6 +124,14 @@ public class RemoteStatusTests
 public sealed class WindowsFactAttribute : FactAttribute
 {
     public WindowsFactAttribute()
+    {
+        if (!OperatingSystem.IsWindows()) Skip = "needs Windows";
+    }
+}
+
+public sealed class WindowsTheoryAttribute : TheoryAttribute
+{
+    public WindowsTheoryAttribute()
     {
         if (!OperatingSystem.IsWindows()) Skip = "needs Windows";
     }

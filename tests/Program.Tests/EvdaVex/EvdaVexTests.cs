@@ -67,6 +67,19 @@ public class EvdaVexTests
     }
 
     [Fact]
+    public async Task ForceResetStartsTheAgentAfterATaskError()
+    {
+        var workDir = TestEnvironment.NewFolder();
+        File.WriteAllText(Path.Combine(workDir, "network_config.json"), """{"baseUrl":"http://127.0.0.1:1/base"}""");
+        File.Delete(AgentEnabled);
+
+        // The Task Scheduler step fails here; the start step still runs.
+        await Tool.Main(["--force-reset", "--work-dir", workDir]);
+
+        Assert.True(JsonConvert.DeserializeObject<bool>(File.ReadAllText(AgentEnabled)));
+    }
+
+    [Fact]
     public async Task UpdaterStopsEndUserThenAdminComponentsAndLeaveTheTasks()
     {
         // Stand-in processes under the components' names: copies of sleep.

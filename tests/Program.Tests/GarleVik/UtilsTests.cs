@@ -1,6 +1,7 @@
 using GarleVik.Container;
 using GarleVik.FileSystem;
 using GarleVik.Utils;
+using GarleVik.Version;
 using Xunit;
 
 namespace Program.Tests.GarleVik;
@@ -11,6 +12,16 @@ public class UtilsTests
     public void Sha256HashIsLowerCaseHexOfUtf8()
     {
         Assert.Equal("ba7816bf8f01cfea414140de5dae2223b00361a396177a9cb410ff61f20015ad", StringUtils.Sha256Hash("abc"));
+    }
+
+    [Fact]
+    public void VersionPadsEveryPartAfterTheFirstToTwoDigits()
+    {
+        VersionProvider.Construct("2025.3.15.1");
+        Assert.Equal("2025031501", VersionProvider.Version);
+        Assert.Equal("2025.3.15.1", VersionProvider.VersionWithDots);
+        VersionProvider.Construct("2025.03.15.01");
+        Assert.Equal("2025031501", VersionProvider.Version);
     }
 
     [Fact]

@@ -141,7 +141,7 @@ public class UpdaterTests
     public void A_user_without_components_gets_the_server_installer_downloaded_checked_and_installed()
     {
         var content = TestEnvironment.NewFolder();
-        foreach (var file in new[] { "processor/pelvator-processor/META-INF/MANIFEST.MF", "recorder/ZenveRa.exe", "supervisor/BelsaVik.exe", "PelvatorOcr/PelvatorOcr.exe", "admin_2025.2.1/recorder/x.exe" })
+        foreach (var file in new[] { "processor/pelvator-processor/META-INF/MANIFEST.MF", "recorder/ZenveRa.exe", "supervisor/BelsaVik.exe", "PelvatorOcr/PelvatorOcr.exe", "logger/promtail-windows-amd64-3.exe", "admin_2025.2.1/recorder/x.exe" })
         {
             Directory.CreateDirectory(Path.GetDirectoryName(Path.Combine(content, file)));
             File.WriteAllText(Path.Combine(content, file), file);
@@ -162,6 +162,7 @@ public class UpdaterTests
         Assert.True(File.Exists(Path.Combine(UserSpace(_bob), "recorder", "ZenveRa.exe")));
         Assert.False(File.Exists(Path.Combine(UserSpace(_bob), "recorder", "x.exe")));
         Assert.True(File.Exists(Path.Combine(UserSpace(_bob), "processor", "pelvator-processor", "META-INF", "MANIFEST.MF")));
+        Assert.True(File.Exists(Path.Combine(UserSpace(_bob), "logger", "promtail-windows-amd64-3.exe")));
         Assert.Contains("\"installation-type\":\"InstallUser\"", File.ReadAllText(Path.Combine(_root, "installer_config.json")));
     }
 

@@ -49,9 +49,8 @@ public class ProcessMetricsCpuTop : VictoriaBaseMetrics
             total = 100;
         }
 
-        // Reads 15 entries of TopCpu by index, so that list must hold at least 15 items or the
-        // indexer throws.
-        for (int i = 0; i < 15; i++)
+        // Reads up to 15 entries of TopCpu by index, highest first.
+        for (int i = 0; i < 15 && i < _monitor.TopCpu.Count; i++)
         {
             var process = _monitor.TopCpu[i];
             double value = (double) process.CPUUsage / (double) process._processAvgUtil.CounterCpu;

@@ -99,12 +99,14 @@ namespace TalvaNor.Metrics
         /// </summary>
         private static double getRAMsize()
         {
-            ManagementObjectCollection moc = new ManagementClass("Win32_ComputerSystem").GetInstances();
+            using var computerSystem = new ManagementClass("Win32_ComputerSystem");
+            using ManagementObjectCollection moc = computerSystem.GetInstances();
             double ram = 0;
 
             foreach (ManagementObject mo in moc)
             {
-                ram = Math.Round(Convert.ToDouble(mo.Properties["TotalPhysicalMemory"].Value) / MB, 0);
+                using (mo)
+                    ram = Math.Round(Convert.ToDouble(mo.Properties["TotalPhysicalMemory"].Value) / MB, 0);
             }
 
             return ram;

@@ -89,7 +89,8 @@ public class AppUtilityContext : ApplicationContext
             Thread.Sleep(60000); // Wait 60 seconds
         }
 
-        // When no user is found, the lists may be null or empty. GetGPO then fails on First().
+        // When no user is found, the lists may be null or empty. GetGPO then has no parameters and
+        // checks again every hour.
         if (_currentUsers == null || _currentUsers.Count == 0)
         {
             _logger.Error("Could not retrieve active users info");
@@ -183,7 +184,7 @@ public class AppUtilityContext : ApplicationContext
         {
             // Settings are fetched for the first active user only. The interval from them is
             // re-read on every cycle.
-            AgentParametersDto? genericConfiguration = GetParameters(_currentUsers.First());
+            AgentParametersDto? genericConfiguration = _currentUsers?.Count > 0 ? GetParameters(_currentUsers.First()) : null;
             int extensionTime = GetExtensionStatusInterval(genericConfiguration);
             _logger.Debug($"Extension gpo interval : {extensionTime}");
             if (extensionTime != 0)

@@ -107,4 +107,30 @@ public class ProcessMetricsTests
         monitor.Refresh();
         Assert.Empty(monitor.AllProcess);
     }
+
+    [Fact]
+    public void CpuTopShipsWithFewerThanFifteenProcesses()
+    {
+        // Every process but the test host is ignored, so the top CPU list holds one entry.
+        var self = Process.GetCurrentProcess().ProcessName;
+        var config = new Config();
+        config.MetricsConfiguration.Ignore.AddRange(Process.GetProcesses().Select(p => p.ProcessName).Where(n => n != self));
+        var monitor = new ProcessMonitor(new MetricsRuntimeConfiguration(config, new Network()));
+        monitor.Update();
+        var busy = Stopwatch.StartNew();
+        while (busy.ElapsedMilliseconds < 300) { }
+        monitor.Update();
+        Assert.InRange(monitor.TopCpu.Count, 1, 14);
+
+        MetadataService.SetDefaultMetadata("anna", Guid.NewGuid(), "host");
+        VictoriaBaseMetrics.HmOptions = new HmPelvatorMetricOptions { EnableHmCpuUsagePercentTop = true };
+        Server.Requests.Clear();
+        new ProcessMetricsCpuTop(monitor, "anna", new PelvatorMainLogger(), 0).Publish(1700000000);
+
+        var shipped = Stopwatch.StartNew();
+        while (Server.Requests.IsEmpty && shipped.ElapsedMilliseconds < 10000) Thread.Sleep(50);
+        var records = JObject.Parse(Assert.Single(Server.Requests).Body)["metrics"].ToObject<List<PelvatorMetricDB>>();
+        Assert.Equal(self, records[0].ApplicationName);
+        Assert.Equal(new[] { "Total", "Other" }, records.Skip(records.Count - 2).Select(r => r.ApplicationName));
+    }
 }

@@ -63,36 +63,38 @@ namespace ObveLix
         private void Read()
         {
             StringBuilder messageBuilder = new StringBuilder();
-            // Each pass reads up to 1024 bytes. A full buffer is taken to mean that more of the
-            // same message follows, and any shorter read ends the message.
+            var decoder = Encoding.UTF8.GetDecoder();
+            // Each pass reads up to 1024 bytes. A message ends where its top-level JSON object
+            // closes, however the reads split or join the messages.
             while (true)
             {
                 // When the pipe is missing or the client has gone, this blocks in Connect until a
-                // client arrives. A failed connect is simply retried.
+                // client arrives. A failed connect is simply retried. A new client starts afresh.
                 if (_pipe?.IsConnected != true)
                 {
                     _logger.Info("Pipe disconnected");
                     if (!Connect()) continue;
+                    messageBuilder.Clear();
+                    decoder.Reset();
                 }
                 var buffer = new byte[1024];
                 var read = _pipe!.Read(buffer, 0, buffer.Length); // Don't forget this is a 2-way stream. You can also write to named pipes
-                var chunk = Encoding.UTF8.GetString(buffer, 0, read);
+                // The decoder keeps a multibyte character that the 1024 boundary splits for the next read.
+                var chunk = new char[decoder.GetCharCount(buffer, 0, read)];
+                decoder.GetChars(buffer, 0, read, chunk, 0);
+                messageBuilder.Append(chunk);
 
-                // A message whose length is an exact multiple of 1024 is not parsed until a later
-                // shorter read arrives. UTF-8 decoding per chunk can also split a multibyte
-                // character at the 1024 boundary.
-                if (read == 1024)
+                int end;
+                while ((end = EndOfMessage(messageBuilder)) > 0)
                 {
-                    messageBuilder.Append(chunk);
-                }
-                else
-                {
-                    messageBuilder.Append(chunk);
+                    var message = messageBuilder.ToString(0, end);
+                    // The message leaves the builder whether or not parsing succeeds, so one
+                    // malformed message does not corrupt the next.
+                    messageBuilder.Remove(0, end);
                     try
                     {
-                        // A null result, for example from empty JSON text, is dropped without
-                        // sending anything.
-                        this._config = JsonConvert.DeserializeObject<Configuration>(messageBuilder.ToString());
+                        // A null result is dropped without sending anything.
+                        this._config = JsonConvert.DeserializeObject<Configuration>(message);
 
                         if(_config != null)
                         {
@@ -101,23 +103,40 @@ namespace ObveLix
                     }
                     catch (Exception)
                     {
-                        _logger.Error($"Cant process msg : {messageBuilder}");
+                        _logger.Error($"Cant process msg : {message}");
                     }
                     finally
                     {
-
-                        // The builder is reset whether or not parsing succeeded, so one malformed
-                        // message does not corrupt the next.
-                        messageBuilder = new StringBuilder();
                         Thread.Sleep(1);
                     }
                 }
             }
         }
 
+        /// <summary>
+        /// Length of the first whole JSON object or array in the text, or -1 while it is still
+        /// open. Brackets inside strings do not count; a stray closing bracket ends a message.
+        /// </summary>
+        private static int EndOfMessage(StringBuilder text)
+        {
+            int depth = 0;
+            bool inString = false, escaped = false;
+            for (int i = 0; i < text.Length; i++)
+            {
+                char c = text[i];
+                if (escaped) escaped = false;
+                else if (inString && c == '\\') escaped = true;
+                else if (c == '"') inString = !inString;
+                else if (inString) continue;
+                else if (c == '{' || c == '[') depth++;
+                else if ((c == '}' || c == ']') && --depth <= 0) return i + 1;
+            }
+            return -1;
+        }
+
         public void Dispose()
         {
-            if (this._pipe?.IsConnected ?? false)
+            if (this._pipe != null)
             {
                 this._pipe.Close();
                 this._pipe.Dispose();
@@ -126,18 +145,19 @@ namespace ObveLix
 
         /// <summary>
         /// This blocks until a client connects. After an IOException it waits 2 s, disconnects and
-        /// waits again. Any other exception gives false after a 2 s pause.
+        /// waits again. Any other exception, also one from creating the pipe, gives false after a
+        /// 2 s pause.
         /// </summary>
         private bool Connect()
         {
-            if (_pipe == null)
-            {
-                _logger!.Info("Create named pipe: " + _pipeName);
-                InitNamedPipe();
-            }
-
             try
             {
+                if (_pipe == null)
+                {
+                    _logger!.Info("Create named pipe: " + _pipeName);
+                    InitNamedPipe();
+                }
+
                 while (true)
                 {
                     try
@@ -191,13 +211,14 @@ namespace ObveLix
         private void InitNamedPipe()
         {
             // This allows up to 5 server instances with the same name, in byte mode, and passes 0
-            // for both buffer sizes so the defaults apply.
+            // for both buffer sizes so the defaults apply. FirstPipeInstance refuses the name when
+            // another process already holds a pipe of it, so clients never reach a foreign pipe.
             this._pipe = NamedPipeServerStreamAcl.Create(
                 _pipeName,
                 PipeDirection.InOut,
                 5,
                 PipeTransmissionMode.Byte,
-                PipeOptions.None,
+                PipeOptions.FirstPipeInstance,
                 0,
                 0,
                 CreatePipeSecurity());

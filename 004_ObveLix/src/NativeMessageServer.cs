@@ -57,7 +57,7 @@ namespace ObveLix
 
         public void Dispose()
         {
-            if (this._pipe?.IsConnected ?? false)
+            if (this._pipe != null)
             {
                 this._pipe.Close();
                 this._pipe.Dispose();
@@ -113,14 +113,14 @@ namespace ObveLix
 
         private bool Connect()
         {
-            if (_pipe == null)
-            {
-                _logger!.Info("Create named pipe: " + _pipeName);
-                InitNamedPipe();
-            }
-
             try
             {
+                if (_pipe == null)
+                {
+                    _logger!.Info("Create named pipe: " + _pipeName);
+                    InitNamedPipe();
+                }
+
                 while (true)
                 {
                     try
@@ -153,7 +153,7 @@ namespace ObveLix
                 PipeDirection.InOut,
                 5,
                 PipeTransmissionMode.Byte,
-                PipeOptions.None,
+                PipeOptions.FirstPipeInstance,
                 0,
                 0,
                 CreatePipeSecurity());

@@ -1,10 +1,14 @@
 using System.Buffers.Binary;
+using System.IO.Pipes;
+using System.Reflection;
 using System.Text;
 
 using GarleVik.Log;
 
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
+
+using ObveLix;
 
 using PelvatorNativeMessagingHost;
 
@@ -85,5 +89,42 @@ public class HostTests
         var config = JsonConvert.DeserializeObject<Configuration>(json);
 
         Assert.True(JToken.DeepEquals(JObject.Parse(json), config.GetJObject()));
+    }
+
+    /// <summary>Stays open, so the server's reading thread keeps waiting on it after the test.</summary>
+    private static NamedPipeClientStream? desktop;
+
+    [Fact]
+    public void ConfigurationServer_ParsesEachWholeMessage_HoweverTheReadsCutThem()
+    {
+        // Pipe ACLs are Windows-only, so the server is handed a connected plain pipe, as if its
+        // own Connect had made it.
+        var name = "obvelix_test_" + Guid.NewGuid().ToString("N");
+        var pipe = new NamedPipeServerStream(name, PipeDirection.InOut);
+        desktop = new NamedPipeClientStream(".", name, PipeDirection.InOut);
+        var connecting = pipe.WaitForConnectionAsync();
+        desktop.Connect();
+        connecting.Wait();
+        var server = new ConfigurationServer(new PelvatorMainLogger(), "test_");
+        typeof(ConfigurationServer).GetField("_pipe", BindingFlags.NonPublic | BindingFlags.Instance)!.SetValue(server, pipe);
+
+        void Send(string text) { desktop!.Write(Encoding.UTF8.GetBytes(text)); desktop.Flush(); }
+        void Expect(string json)
+        {
+            for (var i = 0; i < 100 && !JToken.DeepEquals(JObject.Parse(json), server.Config?.GetJObject()); i++) Thread.Sleep(100);
+            Assert.Equal(JObject.Parse(json), server.Config?.GetJObject(), JToken.EqualityComparer);
+        }
+
+        var exact = "{\"k\":\"" + new string('x', 1016) + "\"}"; // 1024 bytes, one full read
+        Send(exact);
+        Expect(exact);
+
+        Send("{\"n\":1}{\"n\":2}");
+        Expect("{\"n\":2}");
+
+        Send("{\"s\":\"a}");
+        Thread.Sleep(300);
+        Send("b\"}");
+        Expect("{\"s\":\"a}b\"}");
     }
 }

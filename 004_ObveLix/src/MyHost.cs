@@ -34,6 +34,7 @@ namespace ObveLix
         private ConfigurationServer? chromeConfigServer;
         private NativeMessageServer? nativeMessageServer;
         private NamedPipeServerStream? messagesServer;
+        private Task sending = Task.CompletedTask;
         public MyHost(ILogger Logger) : base(Logger, false)
         {
             try
@@ -112,9 +113,9 @@ namespace ObveLix
             {
                 if (process.Id != currentProcess.Id)
                 {
-                    // The result is dereferenced without a null check here, unlike the check done
-                    // for this process.
+                    // A process whose command line cannot be read (other user, exited) is skipped.
                     var commandline = ProcessUtils.GetCommandLine(process);
+                    if (commandline == null) { continue; }
 
                     index = commandline.IndexOf(CHROME_EXTENSION);
                     if (index != -1 && index + CHROME_EXTENSION.Length + 32 <= commandline.Length)
@@ -143,9 +144,9 @@ namespace ObveLix
 
         override protected void ProcessReceivedMessage(string data)
         {
-            // Sending runs off the receiving thread. The server only enqueues the data, so message
-            // order is kept by its queue.
-            Task.Run(() =>
+            // Sending runs off the receiving thread, each send after the one before, so the
+            // server's queue keeps the messages' order.
+            sending = sending.ContinueWith(_ =>
             {
                 nativeMessageServer?.Send(data);
             });

@@ -296,6 +296,7 @@ namespace NorbeVo.Registry
                 if(registryKey == null)
                     registryKey = userSubKey.CreateSubKey(s + "\\" + registryKeyPath, true);
                 
+                using (registryKey)
                 if (registryKey != null)
                 {
                     var values = new Dictionary<int, string>();
@@ -335,7 +336,7 @@ namespace NorbeVo.Registry
             {
                 if (!userSID.Equals(s)) continue;
 
-                RegistryKey registryKey = userSubKey.OpenSubKey(s + "\\" + registryKeyPath, true);
+                using RegistryKey registryKey = userSubKey.OpenSubKey(s + "\\" + registryKeyPath, true);
 
                 if (registryKey != null)
                 {

@@ -6,7 +6,8 @@ namespace NorbeVo.Registry
     {
         public static string? GetValue(object? regClass, string key)
         {
-            return GetRegistryKey(regClass, key)?.GetValue(String.Empty).ToString();
+            using var registryKey = GetRegistryKey(regClass, key);
+            return registryKey?.GetValue(String.Empty)?.ToString();
         }
 
         public static bool ContainsValue(object? regClass, string key, string value)
@@ -17,7 +18,7 @@ namespace NorbeVo.Registry
 
         public static bool WriteValue(object? regClass, string key, string value)
         {
-            RegistryKey? registryKey = GetRegistryKey(regClass, key, true);
+            using RegistryKey? registryKey = GetRegistryKey(regClass, key, true);
 
             if (registryKey == null)
             {
@@ -40,8 +41,9 @@ namespace NorbeVo.Registry
 
         public static bool CreateKey(object? regClass, string key)
         {
-            if (GetRegistryKey(regClass, key, true) != null) return false;
-            (regClass as RegistryKey)?.CreateSubKey(key);
+            using var existingKey = GetRegistryKey(regClass, key, true);
+            if (existingKey != null) return false;
+            (regClass as RegistryKey)?.CreateSubKey(key)?.Dispose();
             return true;
 
         }

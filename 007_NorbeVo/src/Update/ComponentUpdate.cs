@@ -37,7 +37,7 @@ public class ComponentUpdate : UpdateBase
         foreach (var component in ComponentFolders)
         {
             var source = Directory.GetDirectories(_sourceDir, component, SearchOption.AllDirectories)
-                .FirstOrDefault(d => !d.ToLower().Contains("admin_"));
+                .FirstOrDefault(d => !Path.GetRelativePath(_sourceDir, d).ToLower().Contains("admin_"));
             if (source == null)
             {
                 _logger.Error($"Component {component} not found in {_sourceDir}");

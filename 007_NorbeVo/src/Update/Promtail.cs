@@ -70,9 +70,9 @@ public class Promtail
             {
                 PromtailStopCall(_users);
                 Thread.Sleep(5000);
-                // True only when logDisable is false or null, which matches the enabled check used
+                // True when logDisable is false or null, which matches the enabled check used
                 // below.
-                if (!logDisable == true)
+                if (logDisable != true)
                 {
                     RegisterPromtailtasks(_logger, _users, _config);
                 }
@@ -138,7 +138,7 @@ public class Promtail
     {
         var currentProxySettings = JsonUtils.GetJsonObject<PelvatorProxy>();
 
-        // When no proxy IP is set, proxyVal becomes "" (or ":port"), which clears proxy_url;
+        // When no proxy IP is set, proxyVal becomes "", whatever the port, which clears proxy_url;
         // proxySettings is not updated in this branch.
         if (currentProxySettings.Ip == null && currentProxySettings != proxySettings)
         {
@@ -149,7 +149,7 @@ public class Promtail
                 {
                     var proxyVal = "";
                     var proxyPort = currentProxySettings.Port;
-                    if (proxyPort == 0)
+                    if (proxyPort == 0 || currentProxySettings.Ip == null)
                     {
                         proxyVal = currentProxySettings.Ip ?? "";
                     }
@@ -330,15 +330,15 @@ public class Promtail
 
                         foreach (var item in promtailTasks)
                         {
-                            // Matched with Contains, so any task whose name holds this prefix is
-                            // stopped, including names of other users that extend it.
-                            if (item.Name.Contains(taskName) && item.Enabled)
+                            // Matched by the whole name, so a user whose name extends this one
+                            // keeps their task.
+                            if (item.Name == taskName && item.Enabled)
                             {
                                 // The task is ended and also disabled, so its repeating trigger
                                 // will not restart the agent; registration later sees it as
                                 // disabled and registers it again.
-                                UpdateScheduledTask("/end /tn " + item.Name); //to STop TASK
-                                UpdateScheduledTask("/change /tn " + item.Name + " /Disable");//to STop TASK
+                                UpdateScheduledTask("/end /tn \"" + item.Name + "\""); //to STop TASK
+                                UpdateScheduledTask("/change /tn \"" + item.Name + "\" /Disable");//to STop TASK
 
                                 // Kills every process whose name holds "promtail", for all users,
                                 // not only this task's.
@@ -401,7 +401,7 @@ public class Promtail
         using (TaskService ts = new TaskService())
         {
             string taskName = "PelvatorPromtail_" + user.UserName;
-            var promtailParseTask = ts.AllTasks.FirstOrDefault(task => task.Name.Contains(taskName));
+            var promtailParseTask = ts.AllTasks.FirstOrDefault(task => task.Name == taskName);
 
             return promtailParseTask is not null && promtailParseTask.Enabled;
         }
@@ -411,7 +411,7 @@ public class Promtail
     {
         try
         {
-            var proc = new Process
+            using var proc = new Process
             {
                 StartInfo = new ProcessStartInfo
                 {

@@ -28,7 +28,7 @@ public class Restart
             // The marker is deleted before the shutdown is scheduled, so one marker triggers only
             // one restart.
             File.Delete(RestartMarker);
-            var p = new Process
+            using var p = new Process
             {
                 StartInfo = new ProcessStartInfo
                 {
@@ -52,7 +52,19 @@ public class Restart
             var process = Process.GetProcessesByName("ObveLix");
 
             foreach (Process prc in process)
-                prc.Kill();
+            {
+                using (prc)
+                {
+                    try
+                    {
+                        prc.Kill();
+                    }
+                    catch (Exception e)
+                    {
+                        _logger.Error($"Could not kill ObveLix {prc.Id}: {e.Message}");
+                    }
+                }
+            }
         }
         catch(Exception)
         {

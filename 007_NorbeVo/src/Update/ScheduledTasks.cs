@@ -50,7 +50,7 @@ public class ScheduledTasks
 
                 using (TaskService ts = new TaskService())
                 {
-                    ts.RootFolder.DeleteTask(name);
+                    ts.RootFolder.DeleteTask(name, false);
                     var t = RegisterUserTask(logger, taskUser, config, PELVATOR_CLIENT);
                     if (t != null)
                     {

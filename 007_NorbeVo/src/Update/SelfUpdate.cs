@@ -63,7 +63,7 @@ public class SelfUpdate : UpdateBase
 
                     // Copies only the first admin_ folder whose target does not exist yet;
                     // existing admin_ folders are removed first, and break stops after one.
-                    if (d.ToLower().Contains(AdminPrefix) && targetDi.Exists == false)
+                    if (di.Name.ToLower().Contains(AdminPrefix) && targetDi.Exists == false)
                     {
                         _logger.Info("Remove folder " + targetDi.Name + " and copy from " + di.Name);
                         var removeFoldersPref = AdminPrefix;

@@ -169,7 +169,7 @@ namespace NorbeVo.Update
                 {
                     var parameters = GetParameters(user.UserName);
 
-                    if (parameters.EnableExtension == true)
+                    if (parameters?.EnableExtension == true)
                     {
                         if (ConfigurationUtils.CheckInstallParamParameter(parameters, "Host"))
                         {
@@ -293,7 +293,7 @@ namespace NorbeVo.Update
                     _logger.Error("Installer for : " + _activeUser.UserName + " is not allowed (exe)!");
                 }
 
-                if (_activeUser.UserName == null || (bool) _activeUser.DisableAutoUpdate || upgradeInstaller == null)
+                if (_activeUser.UserName == null || (_activeUser.DisableAutoUpdate ?? true) || upgradeInstaller == null)
                 {
                     _logger.Info("AutoUpdateDisabled for : " + _activeUser.UserName);
                     AutoUpdateDisabled = true;
@@ -1000,7 +1000,7 @@ namespace NorbeVo.Update
         {
             foreach (var user in _users)
             {
-                if (user.UnpackUserSpace.Value)
+                if (user.UnpackUserSpace == true)
                 {
                     var installed = VersionInstalled.Load(user.AppDataPath + _pelvatorAppDataDir);
 
@@ -1194,8 +1194,7 @@ namespace NorbeVo.Update
             var updaterConfiguration = new UpdaterConfiguration(user.InstallerInfo.Name,
                 UpdateMode.SelfUpdate,
                 installerConfig);
-            PerformUpdate(user, updaterConfiguration, ""); // Self updater does not require to store version file
-            return true;
+            return PerformUpdate(user, updaterConfiguration, "") == UpdateSucceeded; // Self updater does not require to store version file
         }
 
         private void ComponentUpdate(User user)
@@ -1563,7 +1562,7 @@ namespace NorbeVo.Update
             ZipFile zf = null;
             try
             {
-                var fs = File.OpenRead(archiveFilenameIn);
+                using var fs = File.OpenRead(archiveFilenameIn);
 
                 zf = new ZipFile(fs);
 

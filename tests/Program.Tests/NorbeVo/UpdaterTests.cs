@@ -207,6 +207,44 @@ public class UpdaterTests
         Assert.NotNull(config["metrics"]);
     }
 
+    [Fact]
+    public void The_run_goes_on_for_users_the_server_gives_no_parameters()
+    {
+        var dave = NewUser("dave");
+        InstalledAndOfflineZip(dave, _bob);
+        using var server = new LoopbackServer(r => r.Path == "/api/agent/parameters/bob" ? Parameters(r) : (404, ""));
+
+        NewUpdater(server.Url, true, dave, _bob).PrepareUpdate();
+
+        Assert.True(_bob.UnpackUserSpace);
+        Assert.Contains(server.Requests, r => r.Path.StartsWith("/api/agent/promtail-settings/bob"));
+
+        // No user gets parameters: the first one stands for all, with auto-update off.
+        var carol = NewUser("carol");
+        InstalledAndOfflineZip(carol);
+        NewUpdater(server.Url, true, carol).PrepareUpdate();
+        Assert.Equal("Pelvator_2025.1.5.zip", carol.InstallerInfo?.Name);
+    }
+
+    [Fact]
+    public void Admin_folders_are_told_by_their_own_name_not_by_the_installer_path()
+    {
+        File.WriteAllText("admin_config.json", "{}");
+        var parent = Path.Combine(TestEnvironment.NewFolder(), "admin_downloads");
+        Directory.CreateDirectory(Path.Combine(parent, "Pelvator_2025.2.1", "recorder"));
+        File.WriteAllText(Path.Combine(parent, "Pelvator_2025.2.1", "recorder", "ZenveRa.exe"), "new");
+        var cache = TestEnvironment.NewFolder() + "/";
+        Directory.CreateDirectory(cache + "admin_2025.1.5");
+        var userSpace = TestEnvironment.NewFolder();
+
+        new SelfUpdate(Logger, "Pelvator_2025.2.1.zip", parent, cache).Update();
+        new ComponentUpdate(Logger, userSpace, "Pelvator_2025.2.1.zip", parent).Update();
+
+        Assert.True(Directory.Exists(cache + "admin_2025.1.5"));
+        Assert.False(Directory.Exists(cache + "recorder"));
+        Assert.True(File.Exists(Path.Combine(userSpace, "recorder", "ZenveRa.exe")));
+    }
+
     /// <summary>
     /// Serves the same bytes for every GET (LoopbackServer answers text only).
     /// </summary>

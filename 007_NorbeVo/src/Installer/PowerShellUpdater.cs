@@ -65,7 +65,7 @@ namespace NorbeVo.Installer
             var args = BuildBackupCommand();
             var wd = Directory.GetParent(Paths.GetRootPath()).ToString();
 
-            var process = ProcessBuilder.BuildProcess(ShellExecutable, args, wd);
+            using var process = ProcessBuilder.BuildProcess(ShellExecutable, args, wd);
 
             try
             {
@@ -101,7 +101,7 @@ namespace NorbeVo.Installer
             var args = BuildUpdateCommand();
             var wd = Directory.GetParent(Paths.GetRootPath()).ToString();
 
-            var process = ProcessBuilder.BuildProcess(ShellExecutable, args, wd);
+            using var process = ProcessBuilder.BuildProcess(ShellExecutable, args, wd);
 
             try
             {

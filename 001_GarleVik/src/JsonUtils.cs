@@ -33,7 +33,7 @@ public class JsonUtils
     {
         // Creates the directory before the file path is set, so the first write does not fail on a
         // missing folder.
-        var catalogPublicLock = pelvatorCachePath = Path.Combine(PathUtil.GetVolumenDriveForUsersCatalog(), "Public\\PelvatorCache\\Network\\");
+        var catalogPublicLock = Path.Combine(PathUtil.GetVolumenDriveForUsersCatalog(), "Public\\PelvatorCache\\Network\\");
         if (!Directory.Exists(catalogPublicLock)) Directory.CreateDirectory(catalogPublicLock);  
         pelvatorCachePath = Path.Combine(PathUtil.GetVolumenDriveForUsersCatalog(), "Public\\PelvatorCache\\Network\\Network.json");
     }

@@ -198,7 +198,7 @@ public static class Files
     {
         var list = GetWithName(path, name);
 
-        errorMsg = Remove(list);
+        errorMsg = list == null ? "Cannot list " + path : Remove(list);
 
         return string.IsNullOrEmpty(errorMsg);
     }

@@ -40,12 +40,12 @@ namespace GarleVik.FileSystem
         {
             _logger = logger;
             _dynamicXpathEndpoint = url + "/config/api/agent/dynamic-xpath-configuration";
-            // A zero due time makes the first fetch start right away on a thread-pool thread,
-            // possibly before the constructor has stored the hash and conditions below.
-            _xpathConfigTimer = new Timer(XpathConfigTimer_Elapsed, null, TimeSpan.Zero, TimeSpan.FromMinutes(60));
-            logger.Debug("Get xpaths Enabled");
             _lastHashcode = lastHashcode;
             _browserConditions = browserConditions;
+            // A zero due time makes the first fetch start right away on a thread-pool thread, so
+            // the hash and conditions above are stored first.
+            _xpathConfigTimer = new Timer(XpathConfigTimer_Elapsed, null, TimeSpan.Zero, TimeSpan.FromMinutes(60));
+            logger.Debug("Get xpaths Enabled");
         }
         
         private void XpathConfigTimer_Elapsed(object state)

@@ -37,11 +37,13 @@ public class RuntimeConfigurationTests
         Assert.Equal("http://server", provider.GetServerUrl());
     }
 
-    [Fact]
-    public void BackupIsCopiedOverABrokenMainFile()
+    [Theory]
+    [InlineData("{\"generic\": {")]
+    [InlineData("{\"update\":{}}")]
+    public void BackupIsCopiedOverABrokenMainFileOrOneWithoutGenericSection(string mainFile)
     {
         var space = EnterComponentFolder();
-        File.WriteAllText("../config.json", "{\"generic\": {");
+        File.WriteAllText("../config.json", mainFile);
         File.WriteAllText("../configBackup.json", "{\"generic\":{\"workingMode\":\"TRACE\"}}");
 
         var provider = NewProvider();

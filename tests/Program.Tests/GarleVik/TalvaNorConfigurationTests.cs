@@ -25,6 +25,17 @@ public class TalvaNorConfigurationTests
     }
 
     [Fact]
+    public void ReceivedSettingsDifferInTheNetworkUsageFlagAndMatchTheDefaultLatencyInterval()
+    {
+        // TalvaNor stores the received settings only when they differ from the cached ones.
+        var cached = ConfigurationHM.TransformFromAgentStatus(new AgentParametersDto { EnableHmNetworkUsage = false });
+        Assert.False(ConfigurationHM.TransformFromAgentStatus(new AgentParametersDto { EnableHmNetworkUsage = true }).Equals(cached));
+
+        var tenMinutes = ConfigurationHM.TransformFromAgentStatus(new AgentParametersDto { NetworkLatencyTestToolsIntervalMin = 10 });
+        Assert.Equal(tenMinutes.NetworkLatencyTestToolsIntervalMin, ConfigurationHM.Default().NetworkLatencyTestToolsIntervalMin);
+    }
+
+    [Fact]
     public void IgnoreAddsIdleWithoutChangingTheConfiguredList()
     {
         var config = new Config();

@@ -53,4 +53,13 @@ public class UtilsTests
         Assert.False(File.Exists(Path.Combine(root, "a/b/patterns.json")));
         Assert.True(File.Exists(Path.Combine(root, "skip/patterns.json")));
     }
+
+    [Fact]
+    public void RemoveWithNameReportsARootThatCannotBeListed()
+    {
+        var missing = Path.Combine(TestEnvironment.NewFolder(), "missing");
+
+        Assert.False(Files.RemoveWithName(missing, "patterns.json", out var error));
+        Assert.Contains(missing, error);
+    }
 }

@@ -1,6 +1,7 @@
 using GarleVik.KiotaModels.Models;
 using GarleVik.Log;
 using GarleVik.Utils;
+using Newtonsoft.Json.Linq;
 
 namespace GarleVik.Configuration.RuntimeConfiguration
 {
@@ -170,7 +171,7 @@ namespace GarleVik.Configuration.RuntimeConfiguration
             try
             {
                 var parsedConfig = ConfigurationParser.Parse<Config>(_configFile);
-                if (parsedConfig != null && parsedConfig.GenericConfiguration != null)
+                if (parsedConfig != null && parsedConfig.GenericConfiguration != null && ConfigurationParser.Parse<JObject>(_configFile)["generic"] != null)
                 {
                     return parsedConfig;
                 }
@@ -183,7 +184,7 @@ namespace GarleVik.Configuration.RuntimeConfiguration
             {
                 var backupParsedConfig = ConfigurationParser.Parse<Config>(_backupConfigFile);
 
-                if (backupParsedConfig !=null && backupParsedConfig.GenericConfiguration != null)
+                if (backupParsedConfig !=null && backupParsedConfig.GenericConfiguration != null && ConfigurationParser.Parse<JObject>(_backupConfigFile)["generic"] != null)
                 {
                     ConfigurationParser.Serialize(_configFile, backupParsedConfig);   
                     return backupParsedConfig;

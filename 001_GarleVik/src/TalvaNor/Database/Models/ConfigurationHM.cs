@@ -109,7 +109,7 @@ public class ConfigurationHM
             EnableHmMemoryUsagePercentPelvatorProcess = true,
             EnableHmMemoryUsageTop = true,
             EnableHmDiskUsageTopPelvatorProcess = true,
-            NetworkLatencyTestToolsIntervalMin = 10,
+            NetworkLatencyTestToolsIntervalMin = 10 * 60 * 1000, // 10 minutes in milliseconds, as mapped from the server
             NetworkLatencyTestToolsAddresses = "",
             EnableHmNetworkUsagePelvatorProcess = true,
             IntervalShipping = 15,
@@ -130,8 +130,7 @@ public class ConfigurationHM
     }
 
     /// <summary>
-    /// This hash must use the same fields as Equals(ConfigurationHM). EnableHmNetworkUsage is left
-    /// out of both, so two objects that differ only in that flag still compare equal.
+    /// This hash must use the same fields as Equals(ConfigurationHM).
     /// </summary>
     public override int GetHashCode()
     {
@@ -152,6 +151,7 @@ public class ConfigurationHM
         hashCode.Add(NetworkProcessesMonitorEnabled);
         hashCode.Add(EnableHmDiskUsagePercent);
         hashCode.Add(EnableHmDiskUsageTop);
+        hashCode.Add(EnableHmNetworkUsage);
         hashCode.Add(EnableHmNetworkUsageRound);
         hashCode.Add(EnableHmNetworkUsagePelvatorProcess);
         hashCode.Add(EnableHmNetworkUsageTopProcesses);
@@ -182,6 +182,7 @@ public class ConfigurationHM
                NetworkProcessesMonitorEnabled == other.NetworkProcessesMonitorEnabled &&
                EnableHmDiskUsagePercent == other.EnableHmDiskUsagePercent &&
                EnableHmDiskUsageTop == other.EnableHmDiskUsageTop &&
+               EnableHmNetworkUsage == other.EnableHmNetworkUsage &&
                EnableHmNetworkUsageRound == other.EnableHmNetworkUsageRound &&
                EnableHmNetworkUsagePelvatorProcess == other.EnableHmNetworkUsagePelvatorProcess &&
                EnableHmNetworkUsageTopProcesses == other.EnableHmNetworkUsageTopProcesses &&
@@ -190,8 +191,7 @@ public class ConfigurationHM
     }
     
     /// <summary>
-    /// Log summary. LogLevel, MetricProvider and the intervals are omitted. The last two entries
-    /// have no comma between them.
+    /// Log summary. LogLevel, MetricProvider and the intervals are omitted.
     /// </summary>
     public string ToStringOnlyMainFields()
     {
@@ -209,8 +209,9 @@ public class ConfigurationHM
                 $"NetworkProcessesMonitorEnabled: {NetworkProcessesMonitorEnabled}," +
                 $"EnableHmDiskUsagePercent: {EnableHmDiskUsagePercent}," +
                 $"EnableHmDiskUsageTop: {EnableHmDiskUsageTop}," +
+                $"EnableHmNetworkUsage: {EnableHmNetworkUsage}," +
                 $"EnableHmNetworkUsageRound: {EnableHmNetworkUsageRound}," +
-                $"EnableHmNetworkUsagePelvatorProcess: {EnableHmNetworkUsagePelvatorProcess}" +
+                $"EnableHmNetworkUsagePelvatorProcess: {EnableHmNetworkUsagePelvatorProcess}," +
                 $"EnableHmNetworkUsageTopProcesses: {EnableHmNetworkUsageTopProcesses}";
     }
 }

@@ -255,9 +255,9 @@ namespace BelsaVik.Package
                 handle?.Dispose();
             }
 
-            catch (Exception)
+            catch (Exception e)
             {
-                _logger.Error($"Unable to kill process [PID = {handle.Id}, name = {handle.ProcessName}]");
+                _logger.Error($"Unable to kill process: {e.Message}");
             }
         }
 
@@ -280,9 +280,10 @@ namespace BelsaVik.Package
             try
             {
                 // pid.txt is resolved against the current working directory, not the executable
-                // folder. If the file is missing, the exception is logged and nothing is killed.
+                // folder. If the file is missing or its pid is not running, the exception is logged
+                // and nothing is killed; a pid that is not our java is not killed either.
                 var javaPid = File.ReadAllText(@"..\pid.txt");
-                if (!string.IsNullOrEmpty(javaPid))
+                if (!string.IsNullOrEmpty(javaPid) && IsOurJava(Process.GetProcessById(int.Parse(javaPid)).MainModule.FileName))
                 {
                     if (doThreadDump)
                     {
@@ -308,8 +309,8 @@ namespace BelsaVik.Package
             _logger.Info("Check if there is orphan PelvatorJava process");
 
             // The process is tried up to maxRetries (5) times, with a 500 ms pause between tries.
-            // The loop stops as soon as the process has exited within waitInterval (10 s). Parse
-            // and lookup errors are swallowed so the loop keeps going.
+            // The loop stops as soon as the process has exited within waitInterval (10 s), or when
+            // the pid is not our java. Parse and lookup errors are swallowed so the loop keeps going.
             for (int retry = 1; retry <= maxRetries; retry++)
             {
                 string pelvatorId;
@@ -328,6 +329,8 @@ namespace BelsaVik.Package
                     try
                     {
                         var p = Process.GetProcessById(int.Parse(pelvatorId));
+                        if (!IsOurJava(p.MainModule.FileName))
+                            break;
                         _logger.Info($"killing Orphan PelvatorJava process {p.Id}");
                         p.Kill();
                         p.WaitForExit(waitInterval);
@@ -509,8 +512,8 @@ namespace BelsaVik.Package
                 FileName = appPath + arg.Executable,
                 Arguments = arg.BuildProcessArgParameters(),
                 WorkingDirectory = appPath,
-                RedirectStandardOutput = true,
-                RedirectStandardError = true,
+                RedirectStandardOutput = false,
+                RedirectStandardError = false,
                 UseShellExecute = false,
                 CreateNoWindow = true,
             };
@@ -568,10 +571,10 @@ namespace BelsaVik.Package
                 // The restart waits RestartDelayMs (1000 ms). Cancelling _cancellation during that
                 // delay stops the restart. RestartProcess checks the enable and working-mode gate
                 // again, so a component that exits after the agent is disabled stays down.
-                Task.Delay(RestartDelayMs, _cancellation.Token)
-                    .ContinueWith(_ => RestartProcess(package), TaskContinuationOptions.OnlyOnRanToCompletion)
-                    .ContinueWith(_ => _logger.Info($"Task canceled [name={package}]"), TaskContinuationOptions.OnlyOnCanceled)
-                    .ContinueWith(_ => _logger.Error($"Task failure [name={package}]"), TaskContinuationOptions.OnlyOnFaulted);
+                var restart = Task.Delay(RestartDelayMs, _cancellation.Token)
+                    .ContinueWith(_ => RestartProcess(package), TaskContinuationOptions.OnlyOnRanToCompletion);
+                restart.ContinueWith(_ => _logger.Info($"Task canceled [name={package}]"), TaskContinuationOptions.OnlyOnCanceled);
+                restart.ContinueWith(_ => _logger.Error($"Task failure [name={package}]"), TaskContinuationOptions.OnlyOnFaulted);
             }
         }
 
@@ -875,9 +878,9 @@ namespace BelsaVik.Package
                 // This waits with no timeout, so a process that ignores Kill blocks the caller.
                 process.WaitForExit();
             }
-            catch
+            catch (Exception e)
             {
-                _logger.Error($"Unable to kill process [PID = {process.Id}, name = {process.ProcessName}]");
+                _logger.Error($"Unable to kill process: {e.Message}");
             }
         }
 

@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.IO.Pipes;
 using BelsaVik.Communication;
 using BelsaVik.Communication.Decoders;
@@ -40,6 +41,35 @@ public class CommunicationTests
 
         writer.WriteLine("Recording stop");
         Assert.True(SpinWait.SpinUntil(() => !status.IsTaskLevelRecordingOn(), 5000));
+    }
+
+    [Fact]
+    public void HeartbeatServerTakesANewClientAfterABadLineAndReadsADotUnderACommaCulture()
+    {
+        // The server reads on its own thread, so the comma culture is the default of every thread.
+        CultureInfo.DefaultThreadCurrentCulture = new CultureInfo("de-DE");
+        var name = "Test" + Guid.NewGuid().ToString("N")[..8];
+        using var server = new HeartbeatServer(new PelvatorMainLogger(), name);
+        var pipeName = "heartbeat" + name + "_" + StringUtils.Sha256Hash(Environment.UserDomainName + "\\" + Environment.UserName);
+        try
+        {
+            using (var first = new NamedPipeClientStream(".", pipeName, PipeDirection.InOut))
+            {
+                first.Connect(5000);
+                first.Write("not a number\n"u8);
+                Assert.Equal(-1, first.ReadByte());
+            }
+
+            using var second = new NamedPipeClientStream(".", pipeName, PipeDirection.InOut);
+            second.Connect(15000);
+            using var writer = new StreamWriter(second) { AutoFlush = true };
+            writer.WriteLine($"{DateTimeOffset.UtcNow.AddMinutes(-10).ToUnixTimeSeconds()}.5");
+            Assert.True(SpinWait.SpinUntil(() => !server.IsProcessAlive(), 15000));
+        }
+        finally
+        {
+            CultureInfo.DefaultThreadCurrentCulture = null;
+        }
     }
 
     private class Configuration(uint publishingPort) : IListenerPublisherConfiguration

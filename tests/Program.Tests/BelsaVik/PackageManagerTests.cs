@@ -1,3 +1,4 @@
+using System.Diagnostics;
 using BelsaVik.Configuration.Remote;
 using BelsaVik.Notifications.Service;
 using BelsaVik.Package;
@@ -27,12 +28,13 @@ public class PackageManagerTests
     public void StartRunsTheComponentsOnlyWhenEnabledAndConnectedAndTerminateKeepsThemDown()
     {
         // Stand-in recorder at the path the manager computes, <base>..\recorder\ZenveRa.exe: on
-        // Linux one folder "..\" in the test's folder. It notes its pid and sleeps.
+        // Linux one folder "..\" in the test's folder. It writes more than a pipe holds to stdout
+        // and stderr, then notes its pid and sleeps.
         var lowLevel = Path.Combine(AppContext.BaseDirectory, "..\\");
         var starts = Path.Combine(TestEnvironment.NewFolder(), "starts");
         Directory.CreateDirectory(Path.Combine(lowLevel, "recorder\\"));
         var recorder = Path.Combine(lowLevel, "recorder\\ZenveRa.exe");
-        File.WriteAllText(recorder, $"#!/bin/sh\necho $$ >> {starts}\nexec sleep 60\n");
+        File.WriteAllText(recorder, $"#!/bin/sh\nseq 30000\nseq 30000 >&2\necho $$ >> {starts}\nexec sleep 60\n");
         File.SetUnixFileMode(recorder, UnixFileMode.UserRead | UnixFileMode.UserExecute);
         void Start()
         {
@@ -62,6 +64,23 @@ public class PackageManagerTests
         finally
         {
             Directory.Delete(lowLevel, true);
+        }
+    }
+
+    [Fact]
+    public void TerminateKillsNoProcessThatThePidFileNamesButIsNotOurJava()
+    {
+        using var other = Process.Start("sleep", "60");
+        File.WriteAllText(@"..\pid.txt", other.Id.ToString());
+        try
+        {
+            _manager.Terminate();
+            Assert.False(other.HasExited);
+        }
+        finally
+        {
+            File.Delete(@"..\pid.txt");
+            other.Kill();
         }
     }
 

@@ -1,6 +1,7 @@
 using GarleVik.Log;
 using System;
 using System.Diagnostics;
+using System.Globalization;
 using System.IO;
 using System.IO.Pipes;
 using System.Threading;
@@ -31,6 +32,8 @@ public class HeartbeatServer : IDisposable
     private Thread _readingThread;
 
     private bool _alive = true;
+
+    private volatile bool _disposed;
 
     public HeartbeatServer(ILogger logger, string processName)
     {
@@ -65,7 +68,7 @@ public class HeartbeatServer : IDisposable
     {
         StreamReader reader = null;
 
-        while (true)
+        while (!_disposed)
         {
         // https://docs.microsoft.com/en-us/dotnet/standard/io/how-to-use-named-pipes-for-network-interprocess-communication
         
@@ -111,9 +114,10 @@ public class HeartbeatServer : IDisposable
                     }
                     else
                     {
-                        // The message must parse as a number of seconds. Fractional seconds are
-                        // truncated, and text that does not parse throws and resets the reader.
-                        LastTimeStamp = EpochToDateTime((long)Convert.ToDouble(heartbeat));
+                        // The message must parse as a number of seconds, with a dot as decimal
+                        // separator whatever the machine's culture. Fractional seconds are truncated,
+                        // and text that does not parse throws and resets the reader and the pipe.
+                        LastTimeStamp = EpochToDateTime((long)Convert.ToDouble(heartbeat, CultureInfo.InvariantCulture));
                     
                         _logger.Debug($"Got heartbeat from {_processName}, timestamp: {LastTimeStamp}, message: {heartbeat}");
                     }
@@ -128,6 +132,9 @@ public class HeartbeatServer : IDisposable
                
                 reader?.Dispose();
                 reader = null;
+                // Closing the reader has closed the pipe as well, so the next turn creates a new one.
+                _pipe?.Dispose();
+                _pipe = null;
                 
                 _logger.Error("Error when trying to read heartbeat from "+_processName + " pipe, message: " + exception.Message);
             }
@@ -138,11 +145,9 @@ public class HeartbeatServer : IDisposable
 
     public void Dispose()
     {
-        if (_pipe?.IsConnected ?? false)
-        {
-            _pipe.Close();
-            _pipe.Dispose();
-        }
+        _disposed = true;
+        _pipe?.Close();
+        _pipe?.Dispose();
     }
 
     public bool IsProcessAlive()

@@ -26,7 +26,10 @@ namespace BelsaVik
                 WmCloseEvent?.Invoke(this, new EventArgs());
                 handled = true;
             }
-            handled = false;
+            else
+            {
+                handled = false;
+            }
         }
     }
 }

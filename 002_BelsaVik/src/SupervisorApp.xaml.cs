@@ -377,8 +377,8 @@ namespace BelsaVik
 
         /// <summary>
         /// Components stop when VideoSurvElance or RooMonitoring mode is entered and start when one
-        /// is left. The new configuration is stored only afterwards, so previousMode still holds
-        /// the old mode.
+        /// is left for a mode that is neither. The new configuration is stored only afterwards, so
+        /// previousMode still holds the old mode.
         /// </summary>
         private void OnConfigurationChange(object sender, AgentParametersDto genericConfiguration)
         {
@@ -396,7 +396,8 @@ namespace BelsaVik
                     StopComponents();
                 }
                 if (previousMode.Equals(AgentParametersDto_workingMode.RooMonitoring)
-                    && !genericConfiguration.WorkingMode.Equals(AgentParametersDto_workingMode.RooMonitoring))
+                    && !genericConfiguration.WorkingMode.Equals(AgentParametersDto_workingMode.RooMonitoring)
+                    && !genericConfiguration.WorkingMode.Equals(AgentParametersDto_workingMode.VideoSurvElance))
                 {
                     StartComponents().Wait();
                 }

@@ -97,4 +97,23 @@ public class PackageManagerTests
 
         Assert.Equal(new[] { StatusState.Unsync, StatusState.Clear }, states);
     }
+
+    [Fact]
+    public void ComponentsMonitorChecksAgainAfterACheckThatThrew()
+    {
+        // The first state report throws; the next check comes one 30-second period later.
+        var reports = 0;
+        var monitor = new ComponentsMonitor((s, n) =>
+        {
+            if (Interlocked.Increment(ref reports) == 1) throw new InvalidOperationException("handler");
+        }, _logger, _manager, _listener);
+        try
+        {
+            Assert.True(SpinWait.SpinUntil(() => Volatile.Read(ref reports) > 1, 40000));
+        }
+        finally
+        {
+            monitor.Dispose();
+        }
+    }
 }

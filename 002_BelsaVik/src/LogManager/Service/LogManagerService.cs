@@ -186,8 +186,9 @@ public class LogManagerService : ILogManagerService, IDisposable
     }
     public void DisposeService()
     {
-        // Only the handler is detached. The timer object itself keeps running.
+        // The handler is detached and the timer stopped, so the dispatcher lets it go.
         managerTimer.Tick -= ManagerTimer_Elapsed;
+        managerTimer.Stop();
         
     }
 }

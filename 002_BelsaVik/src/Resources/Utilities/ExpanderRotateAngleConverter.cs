@@ -13,8 +13,8 @@ internal class ExpanderRotateAngleConverter : IValueConverter
         if (parameter != null)
         {
             // A non-numeric parameter falls back to 1. For example, "0.5" turns Left into 45 and
-            // Right into -45. Up, Down and anything else give 0.
-            if (!double.TryParse(parameter.ToString(), out factor))
+            // Right into -45 whatever the culture. Up, Down and anything else give 0.
+            if (!double.TryParse(parameter.ToString(), NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out factor))
             {
                 factor = 1;
             }

@@ -155,12 +155,15 @@ public class ComponentsMonitor : ComponentStatusProvider, IDisposable
 
             // The check reschedules itself rather than looping. OnlyOnRanToCompletion drops the
             // continuation once the token is cancelled. An exception anywhere above skips this
-            // line and ends the cycle.
+            // line; the catch logs it and reschedules the next check.
             Task.Delay(ComponentsMonitorPeriodMs, _cancellation.Token)
             .ContinueWith(task => this.CheckStatus(), TaskContinuationOptions.OnlyOnRanToCompletion);
         }
         catch (Exception ex)
         {
+            _logger.Error("Components check failed: " + ex.Message);
+            Task.Delay(ComponentsMonitorPeriodMs, _cancellation.Token)
+            .ContinueWith(task => this.CheckStatus(), TaskContinuationOptions.OnlyOnRanToCompletion);
         }
     }
 
@@ -362,7 +365,7 @@ public class ComponentsMonitor : ComponentStatusProvider, IDisposable
                         // It is consulted only when the .xpi already exists.
                         if (doInstall || GetAgentUpdated())
                         {
-                            Process process = new()
+                            using Process process = new()
                             {
                                 StartInfo = new ProcessStartInfo()
                                 {

@@ -104,6 +104,9 @@ public class ServerErrorMonitor : ComponentStatusProvider, IDisposable
         }
         catch (Exception ex)
         {
+            _logger.Error("Server check failed: " + ex.Message);
+            Task.Delay(ServerMonitorPeriodMs, _cancellation.Token)
+            .ContinueWith(task => this.CheckStatus(), TaskContinuationOptions.OnlyOnRanToCompletion);
         }
     }
 

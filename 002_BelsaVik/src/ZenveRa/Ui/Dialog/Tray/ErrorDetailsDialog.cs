@@ -124,8 +124,12 @@ namespace ZenveRa.Ui.Dialog.Tray
 
         private void copy_Click(object sender, EventArgs e)
         {
-            // Clipboard.SetText throws when the box is null or empty, and it needs an STA thread.
-            Clipboard.SetText(errorDescription.Text);
+            // Clipboard.SetText throws when the box is empty, so an empty box copies nothing. It
+            // needs an STA thread.
+            if (!string.IsNullOrEmpty(errorDescription.Text))
+            {
+                Clipboard.SetText(errorDescription.Text);
+            }
         }
     }
 }

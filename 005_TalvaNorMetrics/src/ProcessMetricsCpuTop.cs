@@ -50,7 +50,7 @@ public class ProcessMetricsCpuTop : VictoriaBaseMetrics
         }
 
         // Reads up to 15 entries of TopCpu by index, highest first.
-        for (int i = 0; i < 15 && i < _monitor.TopCpu.Count; i++)
+        for (int i = 0, count = Math.Min(15, _monitor.TopCpu.Count); i < count; i++)
         {
             var process = _monitor.TopCpu[i];
             double value = (double) process.CPUUsage / (double) process._processAvgUtil.CounterCpu;

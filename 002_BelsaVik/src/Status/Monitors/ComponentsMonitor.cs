@@ -152,19 +152,16 @@ public class ComponentsMonitor : ComponentStatusProvider, IDisposable
             // Runs every cycle whatever state was chosen above, so the Firefox install is
             // attempted again every 30 s while its conditions hold.
             RegisterExtensions();
-
-            // The check reschedules itself rather than looping. OnlyOnRanToCompletion drops the
-            // continuation once the token is cancelled. An exception anywhere above skips this
-            // line; the catch logs it and reschedules the next check.
-            Task.Delay(ComponentsMonitorPeriodMs, _cancellation.Token)
-            .ContinueWith(task => this.CheckStatus(), TaskContinuationOptions.OnlyOnRanToCompletion);
         }
         catch (Exception ex)
         {
             _logger.Error("Components check failed: " + ex.Message);
-            Task.Delay(ComponentsMonitorPeriodMs, _cancellation.Token)
-            .ContinueWith(task => this.CheckStatus(), TaskContinuationOptions.OnlyOnRanToCompletion);
         }
+
+        // The check reschedules itself rather than looping, also after a failed check.
+        // OnlyOnRanToCompletion drops the continuation once the token is cancelled.
+        Task.Delay(ComponentsMonitorPeriodMs, _cancellation.Token)
+        .ContinueWith(task => this.CheckStatus(), TaskContinuationOptions.OnlyOnRanToCompletion);
     }
 
     private bool CheckExtensionVisable()

@@ -97,17 +97,15 @@ public class ServerErrorMonitor : ComponentStatusProvider, IDisposable
             {
                 this.SetErrorState();
             }
-
-            // OnlyOnRanToCompletion stops rescheduling once Dispose cancels the token.
-            Task.Delay(ServerMonitorPeriodMs, _cancellation.Token)
-            .ContinueWith(task => this.CheckStatus(), TaskContinuationOptions.OnlyOnRanToCompletion);
         }
         catch (Exception ex)
         {
             _logger.Error("Server check failed: " + ex.Message);
-            Task.Delay(ServerMonitorPeriodMs, _cancellation.Token)
-            .ContinueWith(task => this.CheckStatus(), TaskContinuationOptions.OnlyOnRanToCompletion);
         }
+
+        // OnlyOnRanToCompletion stops rescheduling once Dispose cancels the token.
+        Task.Delay(ServerMonitorPeriodMs, _cancellation.Token)
+        .ContinueWith(task => this.CheckStatus(), TaskContinuationOptions.OnlyOnRanToCompletion);
     }
 
     private bool HealthcheckServerCall()

@@ -33,8 +33,8 @@ public class JsonUtils
     {
         // Creates the directory before the file path is set, so the first write does not fail on a
         // missing folder.
-        var catalogPublicLock = Path.Combine(PathUtil.GetVolumenDriveForUsersCatalog(), "Public\\PelvatorCache\\Network\\");
-        if (!Directory.Exists(catalogPublicLock)) Directory.CreateDirectory(catalogPublicLock);  
+        var networkCacheFolder = Path.Combine(PathUtil.GetVolumenDriveForUsersCatalog(), "Public\\PelvatorCache\\Network\\");
+        if (!Directory.Exists(networkCacheFolder)) Directory.CreateDirectory(networkCacheFolder);  
         pelvatorCachePath = Path.Combine(PathUtil.GetVolumenDriveForUsersCatalog(), "Public\\PelvatorCache\\Network\\Network.json");
     }
 

@@ -33,7 +33,7 @@ namespace GarleVik.Configuration
         /// </summary>
         public static void Serialize(string outPath, object configuration)
         {
-            dynamic jsonText = JsonConvert.SerializeObject(configuration, Newtonsoft.Json.Formatting.Indented);
+            var jsonText = JsonConvert.SerializeObject(configuration, Newtonsoft.Json.Formatting.Indented);
             File.WriteAllText(outPath, jsonText);
         }
     }

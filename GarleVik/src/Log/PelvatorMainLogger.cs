@@ -14,7 +14,7 @@ namespace GarleVik.Log;
     /// </summary>
     public class PelvatorMainLogger : ILogger
     {
-        private const int MaxFileSizeBytes = 1000_0000;
+        private const int MaxFileSizeBytes = 10_000_000;
         private const int MaxRetainedLogFilesCount = 30;
         private static string _outFile;
         private static LoggingLevelSwitch _logLevel;

@@ -353,9 +353,7 @@ public static class Files
         var hash = md5.ComputeHash(stream);
 
         // Convert the hash to a hexadecimal string
-        var hashString = BitConverter.ToString(hash).Replace("-", "").ToLowerInvariant();
-
-        return hashString;
+        return BitConverter.ToString(hash).Replace("-", "").ToLowerInvariant();
     }
 
     private static string Remove(List<string> files)

@@ -178,8 +178,7 @@ public static class RestCaller
 
         using var r = (HttpResponse)request.GetResponse();
         {
-            var status = r.StatusCode;
-            return status;
+            return r.StatusCode;
         }
     }
 

@@ -75,7 +75,7 @@ namespace ZenveRa.Ui.Dialog.Tray
             this.errorDescription.Size = new System.Drawing.Size(453, 183);
             this.errorDescription.TabIndex = 0;
             this.errorDescription.Text = "";
-            this.errorDescription.TextChanged += new System.EventHandler(this.richTextBox1_TextChanged);
+            this.errorDescription.TextChanged += new System.EventHandler(this.errorDescription_TextChanged);
             // close
             this.close.DialogResult = System.Windows.Forms.DialogResult.Cancel;
             this.close.Location = new System.Drawing.Point(240, 212);
@@ -84,7 +84,7 @@ namespace ZenveRa.Ui.Dialog.Tray
             this.close.TabIndex = 1;
             this.close.Text = "Close";
             this.close.UseVisualStyleBackColor = true;
-            this.close.Click += new System.EventHandler(this.button1_Click);
+            this.close.Click += new System.EventHandler(this.close_Click);
             // copy
             this.copy.Location = new System.Drawing.Point(341, 212);
             this.copy.Name = "copy";
@@ -112,12 +112,12 @@ namespace ZenveRa.Ui.Dialog.Tray
         private Button close;
         private Button copy;
 
-        private void richTextBox1_TextChanged(object sender, EventArgs e)
+        private void errorDescription_TextChanged(object sender, EventArgs e)
         {
 
         }
 
-        private void button1_Click(object sender, EventArgs e)
+        private void close_Click(object sender, EventArgs e)
         {
             Close();
         }

@@ -126,9 +126,9 @@ public class LogManagerService : ILogManagerService, IDisposable
 
                     // CreateNew throws if the .gz file already exists. The catch logs that failure
                     // and moves on to the next file.
-                    using (FileStream originalFileStream = new FileStream(file + ".gz", FileMode.CreateNew))
+                    using (FileStream compressedFileStream = new FileStream(file + ".gz", FileMode.CreateNew))
                     {
-                        using (GZipStream compressionStream = new GZipStream(originalFileStream, CompressionMode.Compress))
+                        using (GZipStream compressionStream = new GZipStream(compressedFileStream, CompressionMode.Compress))
                             compressionStream.Write(fileToZip, 0, fileToZip.Length);
                     }
                     zipCounter++;

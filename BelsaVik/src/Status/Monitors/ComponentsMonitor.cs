@@ -187,8 +187,8 @@ public class ComponentsMonitor : ComponentStatusProvider, IDisposable
     /// </summary>
     private bool CheckIfPluginIsVisableInUserSpace()
     {
-        string chromeExtensionPath = Path.Combine(userProfilePath, "AppData\\Local\\Google\\Chrome\\User Data\\Default\\Extensions\\mfjhecbpfpgaamljbngeepkpalfddabc");
-        string edgeExtensionPath = Path.Combine(userProfilePath, "AppData\\Local\\Microsoft\\Edge\\User Data\\Default\\Extensions\\manadnkdekhhfjhdkgmhnpeknbanccgn");
+        string chromeExtensionPath = Path.Combine(userProfilePath, "AppData\\Local\\Google\\Chrome\\User Data\\Default\\Extensions\\" + ChromeExtensionId);
+        string edgeExtensionPath = Path.Combine(userProfilePath, "AppData\\Local\\Microsoft\\Edge\\User Data\\Default\\Extensions\\" + EdgeExtensionId);
         string firefoxExtensionPath = Path.Combine(userProfilePath, "AppData\\Roaming\\Mozilla\\Firefox\\Profiles");
 
         if (Directory.Exists(Path.Combine(userProfilePath, "AppData\\Local\\Google\\Chrome\\")) &&
@@ -290,7 +290,7 @@ public class ComponentsMonitor : ComponentStatusProvider, IDisposable
         try
         {
             string fileContents = System.IO.File.ReadAllText(VolatileConfigFile);
-            if (!string.IsNullOrEmpty(fileContents) && bool.TryParse(fileContents, out bool isTrusted) && isTrusted )
+            if (!string.IsNullOrEmpty(fileContents) && bool.TryParse(fileContents, out bool exceedsServerTime) && exceedsServerTime )
             {
                 _logger.Error("Local time exceeds server time. Data will be lost!");
                 return true;

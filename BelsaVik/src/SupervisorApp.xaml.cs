@@ -308,8 +308,8 @@ namespace BelsaVik
                 // With a drive of "C:\" the file is C:\Public\PelvatorCache\AgentEnabled.json. A
                 // missing folder makes the write throw, which is logged.
                 var volumenDrive = PathUtil.GetVolumenDriveForUsersCatalog();
-                var path2 = Path.Combine(volumenDrive, "Public");
-                path = path2 + AgentEnabledFilePath;
+                var publicFolderPath = Path.Combine(volumenDrive, "Public");
+                path = publicFolderPath + AgentEnabledFilePath;
                 var jsonString = JsonConvert.SerializeObject(enabled, Formatting.Indented);
                 using (var outputFile = new StreamWriter(path))
                 {

@@ -524,10 +524,10 @@ namespace EvdaVex
                         AddPluginToRegistry(path, logger);
                     }
                 }
-                catch (Exception e2)
+                catch (Exception e)
                 {
                     logger.Error(
-                        $"Exception with  Register task CA and plugin register {e2.Message}, {e2.StackTrace}");
+                        $"Exception with  Register task CA and plugin register {e.Message}, {e.StackTrace}");
 
                 }
                 
@@ -543,10 +543,10 @@ namespace EvdaVex
                         AddEdgePluginToRegistry(path, logger);
                     }
                 }
-                catch (Exception e2)
+                catch (Exception e)
                 {
                     logger.Error(
-                        $"Exception with  Register task CA and plugin register {e2.Message}, {e2.StackTrace}");
+                        $"Exception with  Register task CA and plugin register {e.Message}, {e.StackTrace}");
 
                 }
                  
@@ -565,10 +565,10 @@ namespace EvdaVex
                         logger.Info("Wordir path : " + path);
                     }
                 }
-                catch (Exception e2)
+                catch (Exception e)
                 {
                     logger.Error(
-                        $"Exception with  Register task CA and plugin register {e2.Message}, {e2.StackTrace}");
+                        $"Exception with  Register task CA and plugin register {e.Message}, {e.StackTrace}");
 
                 }
 

@@ -467,9 +467,9 @@ namespace EvdaVex
                         // so no stale proxy settings are left behind.
                         var proxyHost = ProxyHelper.GetDefaultProxy(string.Empty) ?? throw new InvalidOperationException();
                         var proxyModel = new PelvatorProxy(proxyHost.Host, proxyHost.Port);
-                        var v = JsonConvert.SerializeObject(proxyModel);
+                        var proxyJson = JsonConvert.SerializeObject(proxyModel);
 
-                        logger.Info("Print proxy configuration : " + v);
+                        logger.Info("Print proxy configuration : " + proxyJson);
                         JsonUtils.SimpleWrite(proxyModel);
                     }
                     else

@@ -614,7 +614,6 @@ namespace EvdaVex
         {
             try
             {
-                var pluginId = ExtensionId;
                 var pluginPath = workdir + "\\Plugins\\PELVATOR-ai-edge.crx";
                 var pluginVersion = "2025.3.101";
                 // The Edge key is named after EdgeExtensionId, while the file path points to the

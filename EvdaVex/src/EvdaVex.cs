@@ -189,8 +189,7 @@ namespace EvdaVex
             if (shellArgs.UacChecker)
             {
                 logger.Info("check Uac privilege");
-                var checkForUacPrivilege = UACHelper.UACHelper.IsElevated;
-                if (checkForUacPrivilege)
+                if (UACHelper.UACHelper.IsElevated)
                 {
                     logger.Info("EvdaVex is elevated");
                 }

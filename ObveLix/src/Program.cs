@@ -25,10 +25,10 @@ namespace ObveLix
         {
 
             // To be able to see some logs if something went wrong
-            string cachedPid = "unknown";
+            string extensionId = "unknown";
             // The first logger uses "unknown" in its file name, so failures before the extension
             // id is known are still logged. It is set up again once the id is found.
-            PelvatorMainLogger.ConfigureLogger(Path.Combine(PathUtil.GetVolumenDriveForUsersCatalog(), "Public\\" + "PelvatorCache\\" + "logs\\" + $"extension_host_{cachedPid}_.log"));
+            PelvatorMainLogger.ConfigureLogger(Path.Combine(PathUtil.GetVolumenDriveForUsersCatalog(), "Public\\" + "PelvatorCache\\" + "logs\\" + $"extension_host_{extensionId}_.log"));
             #region Logger Setup and dependency injections
             logger = new PelvatorMainLogger();
             #endregion
@@ -49,7 +49,7 @@ namespace ObveLix
                 // one file per extension.
                 if (index != -1 && index + CHROME_EXTENSION.Length + 32 <= myCommandline.Length)
                 {
-                    cachedPid = myCommandline.Substring(index + CHROME_EXTENSION.Length, 32);
+                    extensionId = myCommandline.Substring(index + CHROME_EXTENSION.Length, 32);
                 }
                 else
                 {
@@ -59,13 +59,13 @@ namespace ObveLix
                     {
                         if (!string.IsNullOrEmpty(match) && match.Contains("@"))
                         {
-                            cachedPid = match;
+                            extensionId = match;
                         }
                     }
                 }
                 #endregion
 
-                PelvatorMainLogger.ConfigureLogger(Path.Combine(PathUtil.GetVolumenDriveForUsersCatalog(), "Public\\" + "PelvatorCache\\" + "logs\\" + $"extension_host_{cachedPid}_.log"));
+                PelvatorMainLogger.ConfigureLogger(Path.Combine(PathUtil.GetVolumenDriveForUsersCatalog(), "Public\\" + "PelvatorCache\\" + "logs\\" + $"extension_host_{extensionId}_.log"));
 
                 #region Logger Setup and dependency injections
                 logger = new PelvatorMainLogger();

@@ -31,7 +31,7 @@ namespace ObveLix
         private const string EdgeExtensionId = "manadnkdekhhfjhdkgmhnpeknbanccgn";
         private const string EdgeExtensionGpoOfflineId = "nnpemnmfnmjjpcgijeokhodabcfjoank";
         private const string FirefoxExtensionId = "pelvator@pelvator.ai";
-        private ConfigurationServer? chromeConfigServer;
+        private ConfigurationServer? configurationServer;
         private NativeMessageServer? nativeMessageServer;
         private NamedPipeServerStream? messagesServer;
         private Task sending = Task.CompletedTask;
@@ -45,25 +45,25 @@ namespace ObveLix
                 // checked first.
                 if (hash.Contains(ChromeExtensionId) || hash.Contains(ChromeExtensionGpoOfflineId))
                 {
-                    chromeConfigServer = new ConfigurationServer(Logger, PelvatorChromeConfiguration);
+                    configurationServer = new ConfigurationServer(Logger, PelvatorChromeConfiguration);
                     nativeMessageServer = new NativeMessageServer(Logger, PelvatorChromeNativeMessaging);
                     logger.Info("Start in Chrome Mode");
                 }
                 else if (hash.Contains(EdgeExtensionId) || hash.Contains(EdgeExtensionGpoOfflineId))
                 {
-                    chromeConfigServer = new ConfigurationServer(Logger, PelvatorEdgeConfiguration);
+                    configurationServer = new ConfigurationServer(Logger, PelvatorEdgeConfiguration);
                     nativeMessageServer = new NativeMessageServer(Logger, PelvatorEdgeNativeMessaging);
                     logger.Info("Start in Edge Mode");
                 }
                 else if (hash.Contains(FirefoxExtensionId))
                 {
-                    chromeConfigServer = new ConfigurationServer(Logger, PelvatorFirefoxConfiguration);
+                    configurationServer = new ConfigurationServer(Logger, PelvatorFirefoxConfiguration);
                     nativeMessageServer = new NativeMessageServer(Logger, PelvatorFirefoxNativeMessaging);
                     logger.Info("Start in Firefox Mode");
                 }
                 else
                 {
-                    chromeConfigServer = new ConfigurationServer(Logger, PelvatorChromeConfiguration);
+                    configurationServer = new ConfigurationServer(Logger, PelvatorChromeConfiguration);
                     nativeMessageServer = new NativeMessageServer(Logger, PelvatorChromeNativeMessaging);
                     logger.Info("Start in Chrome Mode");
                 }

@@ -35,7 +35,7 @@ public class ProcessMetricsCpu : VictoriaBaseMetrics
         decimal total = 0;
         foreach (var process in _monitor.PelvatorSpecific)
         {
-            double value = (double) process.CPUUsage / (double) process._processAvgUtil.CounterCpu;
+            double value = (double) process.CPUUsage / process._processAvgUtil.CounterCpu;
 
             // Each process is capped at 100 before it is sent.
             if (value > 100)

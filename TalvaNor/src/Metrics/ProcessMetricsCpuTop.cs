@@ -53,7 +53,7 @@ public class ProcessMetricsCpuTop : VictoriaBaseMetrics
         for (int i = 0, count = Math.Min(15, _monitor.TopCpu.Count); i < count; i++)
         {
             var process = _monitor.TopCpu[i];
-            double value = (double) process.CPUUsage / (double) process._processAvgUtil.CounterCpu;
+            double value = (double) process.CPUUsage / process._processAvgUtil.CounterCpu;
             if (value > 100)
             {
                 value = 100;

@@ -40,8 +40,7 @@ public class ProcessMetricsCpuTop : VictoriaBaseMetrics
         // outside the top entries.
         foreach (var proc in _monitor.AllProcess)
         {
-            decimal _proc = proc.CPUUsage / proc._processAvgUtil.CounterCpu;
-            total += _proc;
+            total += proc.CPUUsage / proc._processAvgUtil.CounterCpu;
         }
 
         if (total > 100)

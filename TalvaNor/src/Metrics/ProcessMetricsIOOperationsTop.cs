@@ -37,9 +37,7 @@ public class ProcessMetricsIOOperationsTop : VictoriaBaseMetrics
 
         foreach (var proc in _monitor.AllProcess)
         {
-            decimal _proc = proc.IOUsage / proc._processAvgUtil.CounterIo;
-
-            total += _proc;
+            total += proc.IOUsage / proc._processAvgUtil.CounterIo;
         }
 
         // Assumes TopIO holds at least five entries.

@@ -38,9 +38,7 @@ namespace TalvaNor.Metrics
 
             foreach (var proc in _monitor.AllProcess)
             {
-                decimal _proc =
-                    proc.MemoryUsage / proc._processAvgUtil.CounterMemory;
-                total += _proc;
+                total += proc.MemoryUsage / proc._processAvgUtil.CounterMemory;
             }
 
             // Assumes TopMemory holds at least five entries.

@@ -45,7 +45,7 @@ public class ProcessMetricsNetworkProcess : VictoriaBaseMetrics
                 continue;
             }
 
-            decimal memory_usage = process.IOUsage / process._processAvgUtil.CounterIo / 1024;
+            decimal network_usage = process.IOUsage / process._processAvgUtil.CounterIo / 1024;
 
             PusherSingleton.Save(new PelvatorMetricDB
             {
@@ -53,7 +53,7 @@ public class ProcessMetricsNetworkProcess : VictoriaBaseMetrics
                 MetricType = MetricType.network,
 
                 ApplicationName = process.name,
-                Value = (double) memory_usage,
+                Value = (double) network_usage,
                 ResourceMetric = ResourceMetric.top,
                 Timestamp = timestamp
             });

@@ -34,7 +34,7 @@ public class ProcessMetricsCpuTop : VictoriaBaseMetrics
         }
 
         decimal total = 0;
-        double other = 0;
+        double top_sum = 0;
 
         // The total sums every process, not only the top list, so "other" can hold what falls
         // outside the top entries.
@@ -75,12 +75,12 @@ public class ProcessMetricsCpuTop : VictoriaBaseMetrics
                 ResourceMetric = ResourceMetric.top
             });
 
-            other += value;
+            top_sum += value;
         }
 
         // Other is the total minus the published top values, floored at 0, e.g. total 80 with top
         // 50 and 20 gives 10.
-        double other_value = (double) total - other;
+        double other_value = (double) total - top_sum;
         if (other_value < 0)
         {
             other_value = 0;

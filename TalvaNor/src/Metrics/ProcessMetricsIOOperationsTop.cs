@@ -33,7 +33,7 @@ public class ProcessMetricsIOOperationsTop : VictoriaBaseMetrics
         }
 
         decimal total = 0;
-        double other = 0;
+        double top_sum = 0;
 
         foreach (var proc in _monitor.AllProcess)
         {
@@ -54,7 +54,7 @@ public class ProcessMetricsIOOperationsTop : VictoriaBaseMetrics
                 continue;
             }
 
-            other += (double) disk_usage;
+            top_sum += (double) disk_usage;
 
             PusherSingleton.Save(new PelvatorMetricDB
             {
@@ -69,7 +69,7 @@ public class ProcessMetricsIOOperationsTop : VictoriaBaseMetrics
         }
 
         // E.g. total 40 with published 25 and 10 gives other 5. A negative result is floored at 0.
-        double other_value = (double) total - other;
+        double other_value = (double) total - top_sum;
         if (other_value < 0)
         {
             other_value = 0;

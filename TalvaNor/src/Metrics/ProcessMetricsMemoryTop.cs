@@ -32,9 +32,9 @@ namespace TalvaNor.Metrics
                 return;
             }
 
-            // Other is kept in decimal here, unlike the CPU and IO versions, so the subtraction
+            // The top sum is kept in decimal here, unlike the CPU and IO versions, so the subtraction
             // stays exact.
-            decimal total = 0, other = 0;
+            decimal total = 0, top_sum = 0;
 
             foreach (var proc in _monitor.AllProcess)
             {
@@ -53,7 +53,7 @@ namespace TalvaNor.Metrics
                     continue;
                 }
 
-                other += memory_usage;
+                top_sum += memory_usage;
 
                 PusherSingleton.Save(new PelvatorMetricDB
                 {
@@ -68,7 +68,7 @@ namespace TalvaNor.Metrics
             }
 
             // E.g. total 8000 with top entries 3000 and 1000 gives other 4000, floored at 0.
-            decimal other_value = total - other;
+            decimal other_value = total - top_sum;
             if (other_value < 0)
             {
                 other_value = 0;

@@ -36,7 +36,7 @@ public class
         }
 
         decimal total = 0;
-        double other = 0;
+        double top_sum = 0;
         foreach (var proc in _monitor.GetAllProcessWithNetwork())
         {
             decimal process_value = proc.IOUsage / proc._processAvgUtil.CounterIo / 1024;
@@ -60,7 +60,7 @@ public class
 
             // Added before the threshold check, so "other" excludes even unpublished top entries,
             // unlike the CPU, IO and memory versions.
-            other += (double)process_value;
+            top_sum += (double)process_value;
 
             // As in the per-process variant, the threshold tests raw IOUsage.
             if (process.IOUsage <= _threshold)
@@ -80,7 +80,7 @@ public class
             });
         }
 
-        double other_value = (double)total - other;
+        double other_value = (double)total - top_sum;
         if (other_value < 0)
         {
             other_value = 0;

@@ -232,9 +232,7 @@ public class AppUtilityContext : ApplicationContext
         FileStream fs = new(_configPath, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
         using StreamReader sr = new(fs);
         string content = sr.ReadToEnd();
-        GarleVik.Configuration.RuntimeConfiguration.Config config =
-            JsonConvert.DeserializeObject<GarleVik.Configuration.RuntimeConfiguration.Config>(content);
-        return config;
+        return JsonConvert.DeserializeObject<GarleVik.Configuration.RuntimeConfiguration.Config>(content);
     }
 
     private static GarleVik.Configuration.RuntimeConfiguration.Network ParseStaticNetwork()
@@ -242,9 +240,7 @@ public class AppUtilityContext : ApplicationContext
         FileStream fs = new(PathUtil.ConfigAdminSpacePath, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
         using StreamReader sr = new(fs);
         var content = sr.ReadToEnd();
-        GarleVik.Configuration.RuntimeConfiguration.Network config =
-            JsonConvert.DeserializeObject<GarleVik.Configuration.RuntimeConfiguration.Network>(content);
-        return config;
+        return JsonConvert.DeserializeObject<GarleVik.Configuration.RuntimeConfiguration.Network>(content);
     }
 
     private string GetAgentVersion()

@@ -86,7 +86,7 @@ public class AppUtilityContext : ApplicationContext
             _currentUsers = _session.ActiveUsers;
             _currentUsersAndDomain = _session.ActiveUsersAndDomain;
             if (_currentUsers != null && _currentUsers.Any()) break;
-            Thread.Sleep(60000); // Wait 60 seconds
+            Thread.Sleep(MinToMsFactor); // Wait 60 seconds
         }
 
         // When no user is found, the lists may be null or empty. GetGPO then has no parameters and

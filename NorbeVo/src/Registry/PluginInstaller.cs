@@ -31,9 +31,8 @@ namespace NorbeVo.Registry
             EnsureManifestFileExists((valueForGpo + "\\Public\\pelvatorCache"), "extension_manifest_chrome.xml", logger);
             EnsureManifestFileExists((valueForGpo + "\\Public\\pelvatorCache"), "extension_manifest_edge.xml", logger);        }
 
-        private static void EnsureManifestFileExists(string pathToFile, string fileName, ILogger log)
+        private static void EnsureManifestFileExists(string folderPath, string fileName, ILogger log)
         {
-            string folderPath = pathToFile;
             string manifestFilePath = Path.Combine(folderPath, fileName);
 
             try
@@ -263,13 +262,13 @@ namespace NorbeVo.Registry
                 logger.Error($"Error processing {profilePath}: {ex.Message}");
             }
         }
-        private static void Install(string user, BrowserEnum browserEnum, bool isGpoOnline)
+        private static void Install(string user, BrowserEnum browserEnum, bool isGpo)
         {
             string sid = GetUserSid(user);
 
             if (browserEnum == BrowserEnum.Chrome && !string.IsNullOrEmpty(sid))
             {
-                if(!isGpoOnline)
+                if(!isGpo)
                     InstallChromiumBase(sid, valueDataChrome, registryKeyPathChrome);
                 else 
                     InstallChromiumBase(sid, valueDataChromeGPOOffline, registryKeyPathChrome);
@@ -277,7 +276,7 @@ namespace NorbeVo.Registry
 
             if (browserEnum == BrowserEnum.Edge && !string.IsNullOrEmpty(sid))
             {
-                if(!isGpoOnline)
+                if(!isGpo)
                     InstallChromiumBase(sid, valueDataEdge, registryKeyPathEdge);
                 else
                     InstallChromiumBase(sid, valueDataEdgeGPOOffline, registryKeyPathEdge);

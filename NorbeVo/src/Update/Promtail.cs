@@ -207,10 +207,10 @@ public class Promtail
 
 
     /// <summary>
-    /// Despite the parameter name, this writes proxy_url on every client entry whose text holds
+    /// Writes proxy_url on every client entry whose text holds
     /// "url". Returns false if nothing changed or on error, and true after rewriting the file.
     /// </summary>
-    private bool ReplaceProxyInYaml(string filePath, string newXpathQuery)
+    private bool ReplaceProxyInYaml(string filePath, string proxyUrl)
     {
         try
         {
@@ -220,18 +220,18 @@ public class Promtail
                 yaml.Load(reader);
                 // Expects the root to be a mapping with a "clients" sequence; any other shape
                 // throws and is logged.
-                var document = (YamlSequenceNode)((YamlMappingNode)yaml.Documents[0].RootNode).Children[new YamlScalarNode("clients")];
-                foreach (YamlMappingNode item in document)
+                var clients = (YamlSequenceNode)((YamlMappingNode)yaml.Documents[0].RootNode).Children[new YamlScalarNode("clients")];
+                foreach (YamlMappingNode item in clients)
                 {
                     if(item.ToString().Contains("url"))
                     {
-                        var rootNode = (YamlScalarNode)item.Children[new YamlScalarNode("proxy_url")];
+                        var proxyUrlNode = (YamlScalarNode)item.Children[new YamlScalarNode("proxy_url")];
                         // An equal value returns early, before the save, so the file and the agent
                         // are left alone.
-                        if (newXpathQuery.Equals(rootNode.Value)) 
+                        if (proxyUrl.Equals(proxyUrlNode.Value)) 
                             return false;
                         
-                        rootNode.Value = newXpathQuery;
+                        proxyUrlNode.Value = proxyUrl;
                     }
                 }
             }
@@ -268,8 +268,8 @@ public class Promtail
         {
             try
             {
-                var promtailSettings = string.Empty;
-                PromtailSettings promStatus = null;
+                var hashCode = string.Empty;
+                PromtailSettings fetchedSettings = null;
 
                 // Last applied settings are stored per user; their HashCode is sent to the server
                 // so it can send no settings when nothing changed.
@@ -280,30 +280,30 @@ public class Promtail
                 {
                     var oldSettings = JsonConvert.DeserializeObject<PromtailSettings>(System.IO.File.ReadAllText(settingsPath));
                     if (oldSettings != null)
-                        promtailSettings = oldSettings.HashCode;
+                        hashCode = oldSettings.HashCode;
                 }
 
                 if (!string.IsNullOrEmpty(user.UserName))
                 {
-                    promStatus = _networkUtils.FetchPromtailSettings(user.UserName, promtailSettings);
+                    fetchedSettings = _networkUtils.FetchPromtailSettings(user.UserName, hashCode);
                 }
 
                 // null means no user name, or nothing new to apply for this user.
-                if (promStatus == null)
+                if (fetchedSettings == null)
                     continue;
 
-                if (promStatus.XpathQuery == null || promStatus.XpathQuery == string.Empty)
+                if (fetchedSettings.XpathQuery == null || fetchedSettings.XpathQuery == string.Empty)
                 {
-                    promStatus.XpathQuery = XpathEmptyQuery;
+                    fetchedSettings.XpathQuery = XpathEmptyQuery;
                  
                 }
 
                 // Settings are saved and the agent is stopped only after the YAML was really
                 // changed, so a failed write is retried next time.
-                if (!Files.ReplaceWindowsEventInYaml(modifyFilePath, promStatus.XpathQuery))
+                if (!Files.ReplaceWindowsEventInYaml(modifyFilePath, fetchedSettings.XpathQuery))
                     continue;
 
-                string newSettings = JsonConvert.SerializeObject(promStatus);
+                string newSettings = JsonConvert.SerializeObject(fetchedSettings);
                 System.IO.File.WriteAllText(settingsPath, newSettings);
                 PromtailStopCall(_users);
             }
@@ -342,7 +342,7 @@ public class Promtail
 
                                 // Kills every process whose name holds "promtail", for all users,
                                 // not only this task's.
-                                KillTask("promtail");
+                                KillProcesses("promtail");
                                 // Gives the killed process time to release positions.yaml before
                                 // it is checked.
                                 Thread.Sleep(2000);
@@ -401,9 +401,9 @@ public class Promtail
         using (TaskService ts = new TaskService())
         {
             string taskName = "PelvatorPromtail_" + user.UserName;
-            var promtailParseTask = ts.AllTasks.FirstOrDefault(task => task.Name == taskName);
+            var promtailTask = ts.AllTasks.FirstOrDefault(task => task.Name == taskName);
 
-            return promtailParseTask is not null && promtailParseTask.Enabled;
+            return promtailTask is not null && promtailTask.Enabled;
         }
     }
 
@@ -433,7 +433,7 @@ public class Promtail
         }
     }
 
-    private bool KillTask(string pattern)
+    private bool KillProcesses(string pattern)
     {
         Process[] processes = Process.GetProcesses()
              .Where(process => process.ProcessName.Contains(pattern))

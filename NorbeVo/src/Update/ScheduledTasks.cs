@@ -73,8 +73,8 @@ public class ScheduledTasks
         }
         using (TaskService ts = new TaskService())
         {
-            var OldtaskName = @"\PelvatorLogin";
-            var oldTask = ts.GetTask(OldtaskName);
+            var oldTaskName = @"\PelvatorLogin";
+            var oldTask = ts.GetTask(oldTaskName);
             if (oldTask != null)
             {
                 oldTask.Enabled = false;
@@ -124,8 +124,7 @@ public class ScheduledTasks
             using (TaskService ts = new TaskService())
             {
                 var td = ts.NewTask();
-                var descr = taskName + " scheduled task";
-                td.RegistrationInfo.Description = descr;
+                td.RegistrationInfo.Description = taskName + " scheduled task";
 
                 td.Settings.DisallowStartIfOnBatteries = false;
                 td.Settings.StopIfGoingOnBatteries = false;

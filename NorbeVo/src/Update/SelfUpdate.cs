@@ -66,8 +66,7 @@ public class SelfUpdate : UpdateBase
                     if (di.Name.ToLower().Contains(AdminPrefix) && targetDi.Exists == false)
                     {
                         _logger.Info("Remove folder " + targetDi.Name + " and copy from " + di.Name);
-                        var removeFoldersPref = AdminPrefix;
-                        Files.RemoveFolder(_destinationDir, removeFoldersPref);
+                        Files.RemoveFolder(_destinationDir, AdminPrefix);
                         Files.CopyAll(di, targetDi);
 
                         // The config is read again after the copy, since the new folder may have
@@ -110,8 +109,7 @@ public class SelfUpdate : UpdateBase
     {
         if (baseUrl.Contains("@BaseUrl@"))
         {
-            baseUrl = serverUrl.Replace("/engine", "");
-            return baseUrl;
+            return serverUrl.Replace("/engine", "");
         }
         return baseUrl;
     }

@@ -49,9 +49,9 @@ public class Restart
     {
         try
         {
-            var process = Process.GetProcessesByName("ObveLix");
+            var processes = Process.GetProcessesByName("ObveLix");
 
-            foreach (Process prc in process)
+            foreach (Process prc in processes)
             {
                 using (prc)
                 {

@@ -43,8 +43,8 @@ namespace NorbeVo.Configuration.VersionInstalled
                 fileCreated.Close();
             }
 
-            var fileCreated2 = File.Create(path + AgentUpdatedDateFile);
-            fileCreated2.Close();
+            var dateFileCreated = File.Create(path + AgentUpdatedDateFile);
+            dateFileCreated.Close();
             // Local time, minute precision, e.g. "2024.03.05 14:07".
             var dateTimeNow = DateTime.Now.ToString("yyyy.MM.dd HH:mm");
             File.WriteAllText(path + AgentUpdatedDateFile, dateTimeNow);

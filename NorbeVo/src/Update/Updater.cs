@@ -220,11 +220,11 @@ namespace NorbeVo.Update
 
                             _logger.Debug("Send notification that extension was enabled");
 
-                            var endpoint = user.AppDataPath + _pelvatorAppDataDir;
+                            var userAppDir = user.AppDataPath + _pelvatorAppDataDir;
 
-                            if (Directory.Exists(endpoint))
+                            if (Directory.Exists(userAppDir))
                             {
-                                using (File.Create(endpoint + ExtensionEnabledFile))
+                                using (File.Create(userAppDir + ExtensionEnabledFile))
                                 {
                                 }
                             }
@@ -284,7 +284,7 @@ namespace NorbeVo.Update
                     return result;
                 }
 
-                var upgradeInstaller = _activeUser != null ? CheckUserVersion((_activeUser.UserName)) : null;
+                var upgradeInstaller = _activeUser != null ? CheckUserVersion(_activeUser.UserName) : null;
 
                 if (upgradeInstaller != null && upgradeInstaller.Name.EndsWith(".exe"))
                 {
@@ -803,7 +803,7 @@ namespace NorbeVo.Update
 
         private void ValidateCrc(AgentInstallerDto latestInstaller)
         {
-            if (!Files.IsChecksumEqual(_cacheDir, latestInstaller.DownloadUrl, latestInstaller.Checksum, out var caclulatedHash))
+            if (!Files.IsChecksumEqual(_cacheDir, latestInstaller.DownloadUrl, latestInstaller.Checksum, out var calculatedHash))
             {
                 try
                 {
@@ -1071,10 +1071,10 @@ namespace NorbeVo.Update
                 bool isHashInvalid = true;
                 for (int attempt = 0; attempt < 5; attempt++)
                 {
-                    if (!Files.IsChecksumEqual(dir, user.InstallerInfo.DownloadUrl, checksum, out var caclulatedHash))
+                    if (!Files.IsChecksumEqual(dir, user.InstallerInfo.DownloadUrl, checksum, out var calculatedHash))
                     {
                         _logger.Error("Installer Checksum not valid.");
-                        _logger.Debug(caclulatedHash);
+                        _logger.Debug(calculatedHash);
                         System.Threading.Thread.Sleep(60 * 1000); //1min
                     }
                     else
@@ -1457,7 +1457,7 @@ namespace NorbeVo.Update
                 }
                 catch (Exception e)
                 {
-                    _logger.Error("Exception when deleting " + fileName + ": " + e.StackTrace); ;
+                    _logger.Error("Exception when deleting " + fileName + ": " + e.StackTrace);
                 }
             }
         }

@@ -115,12 +115,13 @@ namespace ObveLix
 
         /// <summary>
         /// Length of the first whole JSON object or array in the text, or -1 while it is still
-        /// open. Brackets inside strings do not count; a stray closing bracket ends a message.
+        /// open. Brackets inside strings do not count; a stray closing bracket ends a message, and
+        /// text outside any object or array, such as null, is a message of its own.
         /// </summary>
         private static int EndOfMessage(StringBuilder text)
         {
             int depth = 0;
-            bool inString = false, escaped = false;
+            bool inString = false, escaped = false, outside = false;
             for (int i = 0; i < text.Length; i++)
             {
                 char c = text[i];
@@ -128,8 +129,9 @@ namespace ObveLix
                 else if (inString && c == '\\') escaped = true;
                 else if (c == '"') inString = !inString;
                 else if (inString) continue;
-                else if (c == '{' || c == '[') depth++;
+                else if (c == '{' || c == '[') { if (depth++ == 0 && outside) return i; }
                 else if ((c == '}' || c == ']') && --depth <= 0) return i + 1;
+                if (depth == 0 && !char.IsWhiteSpace(c)) outside = true;
             }
             return -1;
         }

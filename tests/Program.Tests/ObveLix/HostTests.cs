@@ -126,5 +126,10 @@ public class HostTests
         Thread.Sleep(300);
         Send("b\"}");
         Expect("{\"s\":\"a}b\"}");
+
+        Send("null");
+        Thread.Sleep(300);
+        Send("{\"n\":3}");
+        Expect("{\"n\":3}");
     }
 }
